@@ -214,7 +214,7 @@ public class BossHandle : MonoBehaviour
 
         // This path has no dead or flee state guard, only the immortal flag.
         int damage = (int)GameManager.Instance.OnGetRocketDamage(spellLevel);
-        if (modelMonster.hat != GameSupport.MONSTER_HAT.NO_HAT && modelMonster.hpHat > 0)
+        if (modelMonster.hat != GameSupport.MONSTER_HAT.NONE && modelMonster.hpHat > 0)
         {
             modelMonster.hpHat -= damage;
         }
@@ -930,34 +930,34 @@ public class BossHandle : MonoBehaviour
             switch (playerArm)
             {
                 case GameSupport.PLAYER_ARMS.SWORD:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_USING_SWORD, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_USING_SWORD, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.PISTOL:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.NEVER_FOUND, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.NEVER_FOUND, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.AK47:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.WOODSMAN, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.WOODSMAN, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.GATLING_GUN:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.FIRST_ASSAULTER, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.FIRST_ASSAULTER, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.AWM_GUN:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.FIRST_SNIPER, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.FIRST_SNIPER, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.BAZOOKA:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.WORLD_EXPLOSION, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.WORLD_EXPLOSION, 1, null);
                     break;
                 case GameSupport.PLAYER_ARMS.THUNDER_GUN:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.GOD_OF_THUNDER, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.GOD_OF_THUNDER, 1, null);
                     break;
                 default:
-                    SocialManager.Instance.OnIncrementAchievement(GameSupport.KILL_BY_WEAPONS, 1, null);
+                    SocialManager.Instance.OnIncrementAchievement(GameSupport.AchievementID.KILL_BY_WEAPONS, 1, null);
                     break;
             }
         }
@@ -1028,7 +1028,7 @@ public class BossHandle : MonoBehaviour
                     if (modelFireGun != null)
                     {
                         // As with rockets, burn damage drains the hat's hp before the body's hp.
-                        if (modelMonster.hat != GameSupport.MONSTER_HAT.NO_HAT && modelMonster.hpHat > 0)
+                        if (modelMonster.hat != GameSupport.MONSTER_HAT.NONE && modelMonster.hpHat > 0)
                         {
                             modelMonster.hpHat -= modelFireGun.modelBullet.damage;
                         }
@@ -1071,16 +1071,16 @@ public class BossHandle : MonoBehaviour
     /// Only restarts the track when the name changes, so calling this every frame with the same
     /// animation does not reset it.
     /// </summary>
-    protected void onPlayAnimation(string animationName, bool FlipX, bool loop = false)
+    protected void onPlayAnimation(string animationName, bool flip, bool loop = false)
     {
         if (skeletonAnimation.AnimationName != animationName)
         {
             animationState.SetAnimation(0, animationName, loop);
         }
 
-        if (skeleton.FlipX != FlipX)
+        if (skeleton.FlipX != flip)
         {
-            skeleton.FlipX = FlipX;
+            skeleton.FlipX = flip;
         }
     }
 
@@ -1521,7 +1521,7 @@ public class BossHandle : MonoBehaviour
 
         spriteRendererProgress.color = colorHP;
         // While a hat still has hp the bar is shown full, since body hp is not being drained yet.
-        if (modelMonster.hat != GameSupport.MONSTER_HAT.NO_HAT && modelMonster.hpHat > 0)
+        if (modelMonster.hat != GameSupport.MONSTER_HAT.NONE && modelMonster.hpHat > 0)
         {
             spriteRendererBG.gameObject.SetActive(true);
             spriteRendererProgress.gameObject.SetActive(true);

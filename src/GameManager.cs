@@ -2382,6 +2382,7 @@ public class GameManager : MonoBehaviour {
         _modelSword = DataManager.OnLoadDataSword();
         modelPlayerItem = DataManager.OnLoadDataPlayerItem();
         _modelGameMap = DataManager.OnLoadDataGameMap();
+        _modelLuckyWheel = DataManager.OnLoadDataLuckyWheel();
     }
     #endregion
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using static GameSupport;
+using GameSupport;
 
 /// <summary>
 /// Star-milestone chest on the map progress bar. Holding it shows the coin and diamond rewards, and

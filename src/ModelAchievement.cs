@@ -23,7 +23,7 @@ public class ModelAchievement
 
     public int totalSteps;
 
-    public bool isUnlocked { get; private set; }
+    public bool isUnlocked { get; set; }
 
     public ModelAchievement()
     {

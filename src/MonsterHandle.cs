@@ -420,7 +420,7 @@ public class MonsterHandle : MonoBehaviour{
     protected void onSpawGold(bool isCombo) {
         // Vaccine drops only in normal levels; gold drops in every level type. A combo multiplies
         // both amounts by 1.5.
-        if(GameManager.Instance.modelLevel.type == LEVEL_TYPES.NORMAL) {
+        if(GameManager.Instance.modelLevel.type == LEVEL_TYPE.NORMAL) {
             if (isCombo) {
                 onGetVacxin(1.5f);
             } else {

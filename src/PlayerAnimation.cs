@@ -1625,7 +1625,7 @@ public class PlayerAnimation : MonoBehaviour
 
                                 if (monsterHandle != null)
                                 {
-                                    monsterHandle.OnHitNuclearGun(modelBullet.damage);
+                                    monsterHandle.OnHitNuclearGun(modelBullet.damage, false);
                                 }
                                 else
                                 {
@@ -1633,7 +1633,7 @@ public class PlayerAnimation : MonoBehaviour
 
                                     if (bossHandle != null)
                                     {
-                                        bossHandle.OnHitNuclearGun(modelBullet.damage);
+                                        bossHandle.OnHitNuclearGun(modelBullet.damage, false);
                                     }
                                 }
                             }
@@ -1664,7 +1664,7 @@ public class PlayerAnimation : MonoBehaviour
                                 if (monsterHandle != null)
                                 {
                                     // The rightward beam passes true as the extra argument; the
-                                    // leftward beam does not.
+                                    // leftward beam passes false.
                                     monsterHandle.OnHitNuclearGun(modelBullet.damage, true);
                                 }
                                 else

@@ -392,12 +392,12 @@ public class UIDailyRewardHandle : MonoBehaviour {
         }
 
 
-        if (goldReward == 0 && modelItemReward.type != MODEL_ITEM.NONE) {
+        if (goldReward == 0 && modelItemReward.type != ITEM_TYPE.NONE) {
             listImageIcon[indexBox].sprite = ResourceMapHandle.Instance.OnGetIconItem(modelItemReward.type);
             txtItemQuantity[indexBox].text = "+" + modelItemReward.quantity.get();
             txtItemQuantity[indexBox].resizeTextForBestFit = true;
         }
-        else if (goldReward != 0 && modelItemReward.type == MODEL_ITEM.NONE) {
+        else if (goldReward != 0 && modelItemReward.type == ITEM_TYPE.NONE) {
             listImageIcon[indexBox].sprite = spriteIconGold;
             txtItemQuantity[indexBox].text = "+" + ((int)goldReward).ToString("#,##0");
             txtItemQuantity[indexBox].resizeTextForBestFit = true;
@@ -415,12 +415,12 @@ public class UIDailyRewardHandle : MonoBehaviour {
         }
 
         if (isExtra) {
-            if (goldRewardExtra == 0 && modelItemRewardExtra.type != MODEL_ITEM.NONE) {
+            if (goldRewardExtra == 0 && modelItemRewardExtra.type != ITEM_TYPE.NONE) {
                 listImageIcon[indexExtraBox].sprite = ResourceMapHandle.Instance.OnGetIconItem(modelItemRewardExtra.type);
                 txtItemQuantity[indexExtraBox].text = "+" + modelItemRewardExtra.quantity.get();
                 txtItemQuantity[indexExtraBox].resizeTextForBestFit = true;
             }
-            else if (goldRewardExtra != 0 && modelItemRewardExtra.type == MODEL_ITEM.NONE) {
+            else if (goldRewardExtra != 0 && modelItemRewardExtra.type == ITEM_TYPE.NONE) {
                 listImageIcon[indexExtraBox].sprite = spriteIconGold;
                 txtItemQuantity[indexExtraBox].text = "+" + ((int)goldRewardExtra).ToString("#,##0");
                 txtItemQuantity[indexExtraBox].resizeTextForBestFit = true;
@@ -431,20 +431,20 @@ public class UIDailyRewardHandle : MonoBehaviour {
     private void onClickButtonClaim() {
         Debug.Log("onClickButtonClaim");
         // Claim grants the main reward and, if extra was unlocked, the extra reward.
-        if (goldReward == 0 && modelItemReward.type != MODEL_ITEM.NONE) {
+        if (goldReward == 0 && modelItemReward.type != ITEM_TYPE.NONE) {
             GameManager.Instance.OnRewardItem(modelItemReward);
         }
-        else if (goldReward != 0 && modelItemReward.type == MODEL_ITEM.NONE) {
+        else if (goldReward != 0 && modelItemReward.type == ITEM_TYPE.NONE) {
             GameManager.Instance.OnSaveGameGold((int)goldReward);
             UIMapHandle.Instance.OnUpdateGold();
         }
 
         if (isExtra) {
             Debug.Log("onClickButtonClaim");
-            if (goldRewardExtra == 0 && modelItemRewardExtra.type != MODEL_ITEM.NONE) {
+            if (goldRewardExtra == 0 && modelItemRewardExtra.type != ITEM_TYPE.NONE) {
                 GameManager.Instance.OnRewardItem(modelItemRewardExtra);
             }
-            else if (goldRewardExtra != 0 && modelItemRewardExtra.type == MODEL_ITEM.NONE) {
+            else if (goldRewardExtra != 0 && modelItemRewardExtra.type == ITEM_TYPE.NONE) {
                 GameManager.Instance.OnSaveGameGold((int)goldRewardExtra);
                 UIMapHandle.Instance.OnUpdateGold();
             }

@@ -134,10 +134,10 @@ public class UILevelHandle : MonoBehaviour
     private void onSetDataSpellEquiped(int index, ModelSpell spell)
     {
         // An empty slot still asks for an icon by its NULL type but shows no level text.
-        if (spell.type != SPELL_TYPE.NULL)
+        if (spell.type != SPELL_TYPE.NONE)
         {
             imgSpellIcon[index].sprite = ResourceMapHandle.Instance.OnGetIconSpell(spell.type);
-            txtSpellEquipLevel[index].text = spell.spellLevel.Get().ToString();
+            txtSpellEquipLevel[index].text = spell.spellLevel.get().ToString();
         }
         else
         {
@@ -161,10 +161,10 @@ public class UILevelHandle : MonoBehaviour
 
         // The quantity badge is hidden by deactivating the text's parent, so the label and its
         // background hide together.
-        if (_item.quantity.Get() > 0)
+        if (_item.quantity.get() > 0)
         {
             txtItemQuantity[index].transform.parent.gameObject.SetActive(true);
-            txtItemQuantity[index].text = "x" + _item.quantity.Get();
+            txtItemQuantity[index].text = "x" + _item.quantity.get();
         }
         else
         {

@@ -144,7 +144,7 @@ public class UIMapHandle : MonoBehaviour
             // The coin amount is rolled first so the title shows the same value that Get returns
             // afterwards.
             AdsManager.Instance.GetRandomCoin(2);            
-            PopUpWatchVideoAds.SetTitle(string.Format("游戏难吗? 你想看短视频来获得 {0} 金币吗？", AdsManager.Instance.AddRandomCoin.Get()));
+            PopUpWatchVideoAds.SetTitle(string.Format("游戏难吗? 你想看短视频来获得 {0} 金币吗？", AdsManager.Instance.AddRandomCoin.get()));
         }
         if (GameManager.Instance.GetShowRatePopUp())
         {
@@ -815,7 +815,7 @@ public class UIMapHandle : MonoBehaviour
     void onZoomOutMap(Action actComplete = null)
     {
         onLockButtons();
-        onChangeTitleState(ResourceMapHandle.Instance.OnGetTitleMap());
+        onChangeTitleState(ResourceMapHandle.Instance.OnGetTitleMap(GameAnalys.Instance.mapType));
         cameraMap.transform.DOMove(new Vector3(0, 0, cameraMap.transform.position.z), timeTween).OnComplete(() =>
         {
             mapHandle.OnZoomOutMap();

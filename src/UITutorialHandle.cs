@@ -192,8 +192,8 @@ public class UITutorialHandle : MonoBehaviour
         else
         {
             Debug.Log("onClickButtonOK");
-            // Marks the tutorial as seen before the map scene loads.
-            GameSupport.GameSupportUI.OnSetIntPlayerPrefs("Tutorial", 1);
+            // Marks the story as seen before the map scene loads, so later starts go to Home.
+            GameSupport.GameSupportUI.OnSetIntPlayerPrefs("Story", 1);
             SceneLoadingHandle.Instance.OnLoadingSceneAsync("3.Map", delegate ()
             {
                 SceneLoadingHandle.Instance.OnSwitchScene();

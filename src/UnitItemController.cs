@@ -43,7 +43,7 @@ public class UnitItemController : MonoBehaviour {
             if (_model.state == 1) {
                 EquipedTag.SetActive (true);
             }
-            Number.text = "X" + _model.quantity.Value.ToString ();
+            Number.text = "X" + _model.quantity.get().ToString ();
 
         } else {
             if (ArmType != GameSupport.PLAYER_ARMS.NONE) {

@@ -1,0 +1,16 @@
+namespace GameSupport {
+    /// <summary>
+    /// Lucky wheel rewards; NONE first, then the switch order. Names are parsed from JSON, so keep their spelling.
+    /// </summary>
+    public enum ITEM_LUCKY_WHEEL
+    {
+        NONE,
+        GOLD1, GOLD2, GOLD3, GOLD4, GOLD5, GOLD6, GOLD7, GOLD8, GOLD9, GOLD10, GOLD11,
+        DIAMON1, DIAMON2, DIAMON3, DIAMON4, DIAMON5, DIAMON6,
+        SHOE_SPEED1, SHOE_SPEED2, SHOE_SPEED3, SHOE_SPEED4, SHOE_SPEED5, SHOE_SPEED10,
+        POWER_DRINK1, POWER_DRINK2, POWER_DRINK3, POWER_DRINK4, POWER_DRINK5, POWER_DRINK10,
+        BLOOD_BOX1, BLOOD_BOX2, BLOOD_BOX3, BLOOD_BOX4, BLOOD_BOX5, BLOOD_BOX10,
+        IRON1, IRON2, IRON5,
+        AK47, SHOTGUN, GATLING_GUN, AWM_GUN, BAZOOKA, FIRE_GUN, THUNDER_GUN, NUCLEAR_GUN
+    }
+}

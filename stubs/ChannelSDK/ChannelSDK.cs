@@ -1,0 +1,83 @@
+// Stand-in for the payment-and-ads channel SDK behind SDKManager (UPay and ShowAdvertising): no
+// store and no ad network. A payment always answers unpaid, unless a test's own call has set
+// Billing.TestPaid; an ad "plays" at once and reports that it was watched. Each call is recorded
+// for tests, and Engine.Reset clears the records and the test switch.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ChannelSDK
+{
+    /// <summary>One payment request as the SDK received it, with the answer it gave.</summary>
+    public sealed class Payment
+    {
+        public Payment(string product, string description, int priceInFen, bool paid)
+        {
+            Product = product;
+            Description = description;
+            PriceInFen = priceInFen;
+            Paid = paid;
+        }
+
+        public string Product { get; }
+        public string Description { get; }
+        /// <summary>The price in fen (1/100 yuan), e.g. 600 for 6.00 元.</summary>
+        public int PriceInFen { get; }
+        public bool Paid { get; }
+    }
+
+    /// <summary>One ad request: its kind (interstitial, video, banner) and placement name.</summary>
+    public sealed class AdShowing
+    {
+        public AdShowing(string kind, string placement)
+        {
+            Kind = kind;
+            Placement = placement;
+        }
+
+        public string Kind { get; }
+        public string Placement { get; }
+    }
+
+    /// <summary>The channel's billing: answers every payment at once.</summary>
+    public static class Billing
+    {
+        /// <summary>Every payment asked for since the last reset, oldest first.</summary>
+        public static readonly List<Payment> Calls = new List<Payment>();
+
+        /// <summary>For tests only: when true, payments answer paid. The game never sets it.</summary>
+        public static bool TestPaid;
+
+        static Billing()
+        {
+            Engine.OnReset += () => { Calls.Clear(); TestPaid = false; };
+        }
+
+        /// <summary>Asks the player to pay; done receives paid (false unless TestPaid).</summary>
+        public static void Pay(string product, string description, int priceInFen, Action<bool> done)
+        {
+            bool paid = TestPaid;
+            Calls.Add(new Payment(product, description, priceInFen, paid));
+            if (done != null) done(paid);
+        }
+    }
+
+    /// <summary>The channel's ads: every ad is shown and watched at once.</summary>
+    public static class Ads
+    {
+        /// <summary>Every ad shown since the last reset, oldest first.</summary>
+        public static readonly List<AdShowing> Calls = new List<AdShowing>();
+
+        static Ads()
+        {
+            Engine.OnReset += () => Calls.Clear();
+        }
+
+        /// <summary>Shows an ad of that kind at that placement; done receives watched (always true).</summary>
+        public static void Show(string kind, string placement, Action<bool> done)
+        {
+            Calls.Add(new AdShowing(kind, placement));
+            if (done != null) done(true);
+        }
+    }
+}

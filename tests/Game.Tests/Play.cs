@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>A fresh start of the game in a save folder of its own.</summary>
+    public static class Play
+    {
+        public static string NewSave()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+            return dir;
+        }
+
+        /// <summary>Starts the game; with keepSave the previous run's save folder stays.</summary>
+        public static void Start(bool keepSave = false)
+        {
+            if (!keepSave) NewSave();
+            Host.Game.Start();
+        }
+
+        public static void Do(params string[] commands)
+        {
+            foreach (string c in commands) Commands.Run(c);
+        }
+
+        public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+    }
+}
