@@ -11,11 +11,19 @@ namespace Host
             SceneManager.Builders.Clear();
             SceneManager.Builders[Game.FirstScene] = () => Root("StartScene", typeof(StartScene));
             SceneManager.Builders["1.Loading"] = Loading;
+            SceneManager.Builders["5.Story"] = () => Root("UITutorial", typeof(UITutorialHandle));
         }
 
         static void Loading()
         {
-            Root("GameManager", typeof(NetworkManager), typeof(APIController), typeof(SDKManager));
+            Root("GameManager", typeof(GameManager), typeof(NetworkManager), typeof(APIController), typeof(SDKManager));
+            Root("AdsManager", typeof(AdsManager));
+            Root("GameAnalys", typeof(GameAnalys));
+            Root("SoundManager", typeof(SoundManager));
+            Root("StoreManager", typeof(StoreManager));
+            Root("SceneLoadingHandle", typeof(SceneLoadingHandle));
+            Root("SocialManager", typeof(SocialManager));
+            Root("UILoading", typeof(UILoadingHandle));
         }
     }
 }

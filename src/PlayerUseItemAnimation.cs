@@ -6,6 +6,8 @@ using UnityEngine;
 /// One-shot effect on the player when an item is used (heal, ammo, speed, strength). It shows
 /// itself for the clip, drawn just in front of the body, and hides when the clip completes.
 /// </summary>
+[RequireComponent(typeof(SkeletonAnimation))]
+[RequireComponent(typeof(MeshRenderer))]
 public class PlayerUseItemAnimation : MonoBehaviour
 {
 	[SpineAnimation]
@@ -20,14 +22,22 @@ public class PlayerUseItemAnimation : MonoBehaviour
 	private SkeletonAnimation skeletonAnimation;
 	private MeshRenderer meshRenderer;
 
-	private void Awake()
+	/// <summary>
+	/// The object is hidden between effects and may not have woken yet when it is first given a
+	/// layer, so the components are looked up on first use rather than in Awake.
+	/// </summary>
+	private void onGetComponents()
 	{
-		skeletonAnimation = GetComponent<SkeletonAnimation>();
-		meshRenderer = GetComponent<MeshRenderer>();
+		if (skeletonAnimation == null)
+		{
+			skeletonAnimation = GetComponent<SkeletonAnimation>();
+			meshRenderer = GetComponent<MeshRenderer>();
+		}
 	}
 
 	private void Start()
 	{
+		onGetComponents();
 		skeletonAnimation.state.Complete += onCompleteEvent;
 	}
 
@@ -41,6 +51,7 @@ public class PlayerUseItemAnimation : MonoBehaviour
 	/// </summary>
 	public void OnSetLayer(int sortingOrder)
 	{
+		onGetComponents();
 		meshRenderer.sortingOrder = sortingOrder + 1;
 	}
 
@@ -69,6 +80,7 @@ public class PlayerUseItemAnimation : MonoBehaviour
 	/// </summary>
 	private void onPlayAnimation(string animationName)
 	{
+		onGetComponents();
 		gameObject.SetActive(true);
 		skeletonAnimation.state.SetAnimation(0, animationName, false);
 	}

@@ -7,6 +7,7 @@ using UnityEngine;
 /// then idles; the first time the player overlaps it in play, the power-drink takes effect as if the
 /// item had been used, and the pickup hides.
 /// </summary>
+[RequireComponent(typeof(SkeletonAnimation))]
 public class UIItemStrongHandle : MonoBehaviour
 {
     [SpineAnimation]

@@ -284,10 +284,8 @@ namespace UnityEngine
             return list;
         }
 
-        /// <summary>Runs one frame.</summary>
-        public static void Step()
+        static void RunStarts()
         {
-            Time.Advance();
             for (int pass = 0; pass < 10; pass++)
             {
                 var pending = Behaviours().Where(b => !b.started).ToList();
@@ -300,12 +298,22 @@ namespace UnityEngine
                     if (r is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
                 }
             }
+        }
+
+        /// <summary>Runs one frame.</summary>
+        public static void Step()
+        {
+            Time.Advance();
+            RunStarts();
             BeforeUpdate?.Invoke();
             foreach (Behaviour b in Behaviours())
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) Message(b, "Update", null);
+            // as the player's delayed startup: what Update created starts in the same frame
+            RunStarts();
             RunCoroutines(false);
             RunInvokes();
             AfterUpdate?.Invoke();
+            RunStarts();
             foreach (Behaviour b in Behaviours())
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) Message(b, "LateUpdate", null);
             InEndOfFrame = true;

@@ -146,10 +146,10 @@ namespace UnityEngine
                     if (ft == typeof(string)) { if (v == null) f.SetValue(c, ""); continue; }
                     if (ft.IsArray && Fillable(ft.GetElementType()))
                     {
-                        if (v != null && ((Array)v).Length > 0) continue;
-                        int n = ArraySize(t, f.Name);
-                        Array a = Array.CreateInstance(ft.GetElementType(), n);
-                        for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), c.gameObject, f.Name + i, scene, depth, queue), i);
+                        // an array sized by the code keeps its size; the table sizes the others
+                        Array a = v != null && ((Array)v).Length > 0 ? (Array)v : Array.CreateInstance(ft.GetElementType(), ArraySize(t, f.Name));
+                        for (int i = 0; i < a.Length; i++)
+                            if (a.GetValue(i) as Object == null) a.SetValue(Blank(ft.GetElementType(), c.gameObject, f.Name + i, scene, depth, queue, false), i);
                         f.SetValue(c, a);
                         continue;
                     }
@@ -160,12 +160,12 @@ namespace UnityEngine
                         Type et = ft.GetGenericArguments()[0];
                         if (Fillable(et))
                             for (int i = 0, n = ArraySize(t, f.Name); i < n; i++)
-                                list.Add(Blank(et, c.gameObject, f.Name + i, scene, depth, queue));
+                                list.Add(Blank(et, c.gameObject, f.Name + i, scene, depth, queue, false));
                         f.SetValue(c, list);
                         continue;
                     }
                     if (!Fillable(ft) || (v is Object o ? (object)o != null : v != null)) continue;
-                    f.SetValue(c, Blank(ft, c.gameObject, f.Name, scene, depth, queue));
+                    f.SetValue(c, Blank(ft, c.gameObject, f.Name, scene, depth, queue, true));
                 }
             }
         }
@@ -177,12 +177,12 @@ namespace UnityEngine
 
         static bool Fillable(Type t) { return typeof(Object).IsAssignableFrom(t) && t != typeof(Object) && t != typeof(Component) && !t.IsAbstract; }
 
-        static Object Blank(Type t, GameObject owner, string name, Scene scene, int depth, Queue<(Component, int)> queue)
+        static Object Blank(Type t, GameObject owner, string name, Scene scene, int depth, Queue<(Component, int)> queue, bool reuse)
         {
             if (depth > 3) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                if (typeof(Component).IsAssignableFrom(t) && t.Assembly != engine)
+                if (reuse && typeof(Component).IsAssignableFrom(t) && t.Assembly != engine)
                 {
                     Object existing = Engine.LiveObjects().Where(g => g.transform.root.gameObject.scene == scene)
                         .SelectMany(g => g.components).FirstOrDefault(x => t.IsInstanceOfType(x) && !x.destroyed);
