@@ -20,6 +20,9 @@ namespace Host
             SceneData.ArraySizes.Clear();
             SceneData.ArraySizes["UITutorialHandle.spriteGamePlay"] = 3;
             SceneData.ArraySizes["UITutorialHandle.spriteManipulate"] = 2;
+            HomeScene.Assets();
+            MapScene.Assets();
+            GamePlayScene.Assets();
             Resources.AssetTable = Load;
         }
 

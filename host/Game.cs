@@ -20,7 +20,7 @@ namespace Host
     }
 
     /// <summary>Helpers that build a scene's objects with their real components.</summary>
-    static class Build
+    public static class Build
     {
         public static GameObject Root(string name, params Type[] components)
         {

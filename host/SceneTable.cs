@@ -11,6 +11,9 @@ namespace Host
             SceneManager.Builders.Clear();
             SceneManager.Builders[Game.FirstScene] = () => Root("StartScene", typeof(StartScene));
             SceneManager.Builders["1.Loading"] = Loading;
+            SceneManager.Builders["2.Home"] = HomeScene.Build;
+            SceneManager.Builders["3.Map"] = MapScene.Build;
+            SceneManager.Builders["4.GamePlay"] = GamePlayScene.Build;
             SceneManager.Builders["5.Story"] = () => Root("UITutorial", typeof(UITutorialHandle));
         }
 
