@@ -38,7 +38,7 @@ namespace UnityEngine.Purchasing
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>The products to offer; hand it to <see cref="StandInStoreController"/>.</summary>
+    /// <summary>The products to offer.</summary>
     public class ConfigurationBuilder
     {
         internal readonly List<ProductDefinition> Definitions = new List<ProductDefinition>();
@@ -76,8 +76,8 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; }
         public bool availableToPurchase { get; }
-        /// <summary>True once a non-consumable product has been bought.</summary>
-        public bool hasReceipt { get; internal set; }
+        /// <summary>No store, so no product was ever bought.</summary>
+        public bool hasReceipt { get { return false; } }
     }
 
     public class ProductCollection
@@ -88,7 +88,5 @@ namespace UnityEngine.Purchasing
         }
 
         public Product[] all { get; }
-
-        internal Product WithID(string id) => Array.Find(all, p => p.definition.id == id);
     }
 }

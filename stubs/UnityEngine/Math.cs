@@ -51,6 +51,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
     }
 
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)] // written as {x, y, z}, as Json.NET for Unity writes it
     public struct Vector3
     {
         public float x, y, z;

@@ -97,6 +97,7 @@ namespace UnityEngine
         {
             Scene before = Engine.SceneForNewObjects;
             Engine.SceneForNewObjects = scene;
+            bool wasLoading = Engine.Loading;   // a prefab loaded while a scene is being built leaves the scene loading
             Engine.Loading = true;
             List<GameObject> roots;
             try
@@ -105,7 +106,7 @@ namespace UnityEngine
                 roots = Engine.LiveObjects().Where(g => g.scene == scene && g.transform.parent == null).ToList();
                 foreach (GameObject root in roots) Fill(root, scene);
             }
-            finally { Engine.Loading = false; }
+            finally { Engine.Loading = wasLoading; }
             if (scene != Scene.Prefab) Engine.SceneForNewObjects = scene; else Engine.SceneForNewObjects = before;
             foreach (GameObject root in roots) Engine.Activate(root);
         }
