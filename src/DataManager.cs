@@ -1048,42 +1048,18 @@ public static class DataManager
     }
 
     /// <summary>
-    /// Gold for claiming an achievement; ids not listed give 500.
+    /// Gold for claiming an achievement (the ids SocialManager keeps); others give 500.
     /// </summary>
     public static int OnGetGoldAchievement(string id)
     {
         switch (id)
         {
-            case GooglePlayServiceSetup.achievement_warrior:
-            case GooglePlayServiceSetup.achievement_survive:
-            case GooglePlayServiceSetup.achievement_athlete:
-            case GooglePlayServiceSetup.achievement_shooter:
+            case AchievementID.FIRST_ASSAULTER:
+            case AchievementID.FIRST_SNIPER:
                 return 300;
-            case GooglePlayServiceSetup.achievement_boss:
-            case GooglePlayServiceSetup.achievement_captain:
-            case GooglePlayServiceSetup.achievement_hunter:
-            case GooglePlayServiceSetup.achievement_pistol_expert:
-            case GooglePlayServiceSetup.achievement_iron_amor:
-                return 500;
-            case GooglePlayServiceSetup.achievement_colonel:
-            case GooglePlayServiceSetup.achievement_immediate_kill:
-            case GooglePlayServiceSetup.achievement_machine_gun_expert:
-            case GooglePlayServiceSetup.achievement_gatling_gun_expert:
-            case GooglePlayServiceSetup.achievement_bazooka_expert:
-            case GooglePlayServiceSetup.achievement_thunder_gun_expert:
-            case GooglePlayServiceSetup.achievement_fire:
-                return 1000;
-            case GooglePlayServiceSetup.achievement_general:
-            case GooglePlayServiceSetup.achievement_senior:
-            case GooglePlayServiceSetup.achievement_weapons_dealer:
-            case GooglePlayServiceSetup.achievement_weapons_expert:
-            case GooglePlayServiceSetup.achievement_slaughter:
+            case AchievementID.KILL_USING_SWORD:
+            case AchievementID.KILL_BY_WEAPONS:
                 return 2000;
-            case GooglePlayServiceSetup.achievement_invincible:
-            case GooglePlayServiceSetup.achievement_inviolable:
-            case GooglePlayServiceSetup.achievement_liberation_hero:
-            case GooglePlayServiceSetup.achievement_mass_murderer:
-                return 3000;
             default:
                 return 500;
         }

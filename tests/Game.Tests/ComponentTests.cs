@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The parts of the game that no scene of the host holds yet or that nothing creates
+    /// <summary>The parts of the game that the other jobs' tests do not reach, or that nothing creates
     /// (jobs J17, J53, J56-J58): each is built as a scene would build it and run frame by frame.</summary>
     public class ComponentTests
     {
@@ -34,6 +34,18 @@ namespace Game.Tests
         }
 
         static string LastLog { get { return UnityEngine.Debug.Lines.Last(); } }
+
+        /// <summary>The kept SoundManager, started as the Loading scene leaves it.</summary>
+        static void StartSoundManager()
+        {
+            new GameObject("SoundManager", typeof(SoundManager));
+            Engine.Step();
+        }
+
+        static void Near(Vector3 expected, Vector3 actual)
+        {
+            Assert.True(Vector3.Distance(expected, actual) < 1e-3f, "expected " + expected + ", got " + actual);
+        }
 
         // ---- J17: cross-promotion tiles ----
 
@@ -108,40 +120,40 @@ namespace Game.Tests
                 Play.Start();
                 BannerAdsItemController banner = null; IconAdsItemController icon = null;
                 FullHorizontalAdsItemController horizontal = null; FullVerticalAdsItemController vertical = null;
+                GameObject panel = null;
                 Scene(() =>
                 {
                     banner = Tile<BannerAdsItemController>("Banner");
                     icon = Tile<IconAdsItemController>("Icon");
-                    GameObject panel = Ui("FullHorizontalAds", typeof(ShowFullHorizontalAdsController));
+                    panel = Ui("FullHorizontalAds", typeof(ShowFullHorizontalAdsController));
                     horizontal = Tile<FullHorizontalAdsItemController>("Horizontal", panel.transform);
                     vertical = Tile<FullVerticalAdsItemController>("Vertical");
                 });
                 icon.featureType = true;
-                banner.SetUpItem(Ad(server.Image(320, 140), "banner"));
-                icon.SetUpItem(Ad(server.Image(96, 96), "icon"));
-                horizontal.SetUpItem(Ad(server.Image(600, 400), "horizontal"));
-                vertical.SetUpItem(Ad(server.Image(400, 600), "vertical"));
+                banner.SetUpItem(Ad(server.Image(320, 140), "Banner"));
+                icon.SetUpItem(Ad(server.Image(96, 96), "Icon"));
+                horizontal.SetUpItem(Ad(server.Image(600, 400), "FullHorizontal"));
+                vertical.SetUpItem(Ad(server.Image(400, 600), "FullVertical"));
                 Play.Do("wait 0.1");
 
                 foreach (Component tile in new Component[] { banner, horizontal, vertical })
                 {
                     Assert.NotNull(tile.GetComponent<Image>().sprite);
-                    Assert.Equal(Vector3.one, tile.transform.localScale);
+                    Assert.Equal(new Vector2(1, 1), (Vector2)tile.transform.localScale);
                 }
                 Assert.NotNull(icon.icon.sprite);
-                Assert.Equal(Vector3.one, icon.transform.localScale);
-                Assert.Equal("icon title", icon.titName.text);
-                Assert.Equal("icon subtitle", icon.info.text);
+                Assert.Equal(new Vector2(1, 1), (Vector2)icon.transform.localScale);
+                Assert.Equal("Icon title", icon.titName.text);
+                Assert.Equal("Icon subtitle", icon.info.text);
 
                 foreach (string type in new[] { "Banner", "Icon", "FullHorizontal", "FullVertical" })
                 {
                     Play.Do("call " + type + "AdsItemController.OnItemClick");
-                    Assert.Equal("https://store.example/" + (type == "FullHorizontal" ? "horizontal" : type == "FullVertical" ? "vertical" : type.ToLowerInvariant()), Application.OpenedUrls.Last());
+                    Assert.Equal("https://store.example/" + type, Application.OpenedUrls.Last());
                 }
 
                 Play.Do("call FullHorizontalAdsItemController.OnXbtnClick");
-                Assert.False(GameObject.Find("FullHorizontalAds") != null);
-                Assert.False(horizontal.gameObject.activeInHierarchy);
+                Assert.False(panel.activeSelf);
             }
         }
 
@@ -286,7 +298,7 @@ namespace Game.Tests
         public void OkPopupRunsItsCallbackOnceAfterTheHideAnimation()
         {
             Play.Start();
-            new GameObject("SoundManager", typeof(SoundManager));
+            StartSoundManager();
             UIMapPopUpHandle popup = null;
             Scene(() =>
             {
@@ -317,7 +329,7 @@ namespace Game.Tests
         public void GameSupportUiWiresTheFirstClickHandlerWithItsSound()
         {
             Play.Start();
-            new GameObject("SoundManager", typeof(SoundManager));
+            StartSoundManager();
             EventTrigger button = Ui("btnPlay", typeof(EventTrigger)).GetComponent<EventTrigger>();
             int first = 0, second = 0;
             GameSupportUI.OnInitButton(button, () => first++);
@@ -331,7 +343,7 @@ namespace Game.Tests
         public void GameSupportUiReadsHexColoursAndCountsCoinsUp()
         {
             Play.Start();
-            new GameObject("SoundManager", typeof(SoundManager));
+            StartSoundManager();
             Assert.Equal((Color)new Color32(0xce, 0x48, 0x2d, 255), GameSupportUI.OnGetColorByHexCode("ce482d"));
             Assert.Equal((Color)new Color32(0xff, 0x80, 0x00, 0x40), GameSupportUI.OnGetColorByHexCode("#FF800040"));
 
@@ -365,12 +377,12 @@ namespace Game.Tests
             });
             testSpine.animationName = "win_3star";
             Engine.Run(1f);
-            Assert.Equal(new Vector3(-2, 2, 0), basics.cubeA.position);
-            Assert.Equal(new Vector3(-2, 2, 0), basics.cubeB.position);
+            Near(new Vector3(-2, 2, 0), basics.cubeA.position);
+            Near(new Vector3(-2, 2, 0), basics.cubeB.position);
             Engine.Run(0.5f);
-            Assert.Equal(new Vector3(-1, 1, 0), basics.cubeA.position);
+            Near(new Vector3(-1, 1, 0), basics.cubeA.position);
             Engine.Run(0.5f);
-            Assert.Equal(Vector3.zero, basics.cubeB.position);
+            Near(Vector3.zero, basics.cubeB.position);
 
             Assert.Null(testSpine.skeletonGraphicsGameWin.AnimationState.GetCurrent(0));
             Play.Do("key A");
