@@ -166,7 +166,7 @@ public class AchievementItem : MonoBehaviour
             // row as claimed.
             GameManager.Instance.OnSaveGameGold(model.gold.get());
             GameSupport.GameSupportUI.OnSetIntPlayerPrefs(model.id, 1);
-            UIHomeHandle.Instance.OnUpdateAchievement();
+            if (UIHomeHandle.Instance != null) UIHomeHandle.Instance.OnUpdateAchievement();
             isClaimReward = true;
         }
     }

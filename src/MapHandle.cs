@@ -83,6 +83,8 @@ public class MapHandle : MonoBehaviour
             onCreateLevelAchievement(Vector3.zero, 0, 0, false);
         }
 
+        // The first map of a run has no level chosen yet (GameAnalys starts at NONE): the furthest one.
+        if (GameAnalys.Instance.mapType == GameSupport.MAP_TYPES.NONE) GameManager.Instance.OnSetupCurrentLevelSelected();
         // Load Next Level
         if (GameAnalys.Instance.isAutoLoadNextLevel)
         {

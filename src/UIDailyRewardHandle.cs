@@ -449,5 +449,6 @@ public class UIDailyRewardHandle : MonoBehaviour {
                 UIMapHandle.Instance.OnUpdateGold();
             }
         }
+        OnHide();
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Weapon screen of the map scene. It owns the three equipped-weapon slots shown on the map (sword,
 /// gun slot 1, gun slot 2, in IDArmEquiped order) and the upgrade panel with the weapon list, where
-/// the selected weapon is equipped, unequipped or upgraded through the upgrade popup. While the
+/// the selected weapon is equipped or unequipped; upgrades go through the equip screen's popup. While the
 /// panel is open the map shows UPGRADE_WEAPON.
 /// </summary>
 public class UIUpgradeWeaponHandle : MonoBehaviour
@@ -31,7 +31,6 @@ public class UIUpgradeWeaponHandle : MonoBehaviour
     public UIWeaponItem[] listWeaponItem;
     public EventTrigger btnEquip;
     public EventTrigger btnUnEquip;
-    public EventTrigger btnUpgrade;
 
     [Header("Weapon Info")]
     public GameObject objWeaponInfo;
@@ -67,7 +66,6 @@ public class UIUpgradeWeaponHandle : MonoBehaviour
         GameSupportUI.OnInitButton(btnClose, OnHide, "click_button");
         GameSupportUI.OnInitButton(btnEquip, OnClickEquip, "click_button");
         GameSupportUI.OnInitButton(btnUnEquip, OnClickUnEquip, "click_button");
-        GameSupportUI.OnInitButton(btnUpgrade, OnClickUpgrade, "click_button");
     }
 
     void OnDestroy()
@@ -216,17 +214,6 @@ public class UIUpgradeWeaponHandle : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the damage upgrade popup for the selected weapon, if it is owned.
-    /// </summary>
-    public void OnClickUpgrade()
-    {
-        if (onIsOwned(selectedArm))
-        {
-            uiPopupUpgrade.OnShow(selectedArm);
-        }
-    }
-
-    /// <summary>
     /// Info bubble shown while the info button of a row is held: name, damage and description, from
     /// the owned model or, for a gun not owned yet, its default model.
     /// </summary>
@@ -272,7 +259,6 @@ public class UIUpgradeWeaponHandle : MonoBehaviour
 
         btnEquip.gameObject.SetActive(gun != null && gun.equipState != 1);
         btnUnEquip.gameObject.SetActive(gun != null && gun.equipState == 1);
-        btnUpgrade.gameObject.SetActive(onIsOwned(selectedArm));
     }
 
     /// <summary>

@@ -125,19 +125,50 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps the state it was told to play and the triggers that are set; it has no
-    /// controller, so every state lasts PlaceholderStateLength seconds.</summary>
+    /// controller, so every state lasts PlaceholderStateLength seconds. A trigger whose clip the host's
+    /// table knows plays that clip at once (using the trigger up); at the clip's end its animation events
+    /// are sent by name to the scripts on the Animator's object, if the Animator is still active.</summary>
     public class Animator : Behaviour
     {
         internal const float PlaceholderStateLength = 1f;
         internal int currentState;
         internal readonly HashSet<string> triggers = new HashSet<string>();
 
+        /// <summary>Clips are art: the host's table gives the clip a trigger starts (its length, the events
+        /// at its end), or null for a trigger that only stays set.</summary>
+        public static Func<string, (float length, string[] events)?> TriggerClips;
+        static readonly List<(Animator animator, float end, string[] events)> clips = new List<(Animator, float, string[])>();
+
+        static Animator()
+        {
+            Engine.AfterUpdate += Tick;
+            Engine.OnReset += () => clips.Clear();
+        }
+
+        static void Tick()
+        {
+            foreach (var clip in clips.ToArray())
+            {
+                if (clip.animator.destroyed || !clip.animator.isActiveAndEnabled) { clips.Remove(clip); continue; }
+                if (Time.time < clip.end) continue;
+                clips.Remove(clip);
+                foreach (string e in clip.events)
+                    foreach (Component c in clip.animator.gameObject.components.ToArray())
+                        if (c is MonoBehaviour && !c.destroyed) Engine.Message(c, e, null);
+            }
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo { lengthField = PlaceholderStateLength };
         }
         public void Play(int stateNameHash) { currentState = stateNameHash; }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name)
+        {
+            (float length, string[] events)? clip = TriggerClips?.Invoke(name);
+            if (clip == null) { triggers.Add(name); return; }
+            clips.Add((this, Time.time + clip.Value.length, clip.Value.events));
+        }
         public void ResetTrigger(string name) { triggers.Remove(name); }
     }
 
