@@ -1,5 +1,4 @@
 using System;
-using GameSupport;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -164,8 +163,26 @@ namespace Host
             GameObject win = Child(root, "skeletonGraphicsGameWin", typeof(RectTransform), typeof(SkeletonGraphic), typeof(GameWinAnimationManager));
             popup.skeletonGraphicsGameWin = win.GetComponent<SkeletonGraphic>();
             popup.GameWinAnimationManager = win.GetComponent<GameWinAnimationManager>();
+            // The pause panel holds its buttons, so they show only while it does.
             GameObject pause = Child(root, "objGamePause", typeof(RectTransform));
             popup.objGamePause = pause;
+            Func<string, EventTrigger> button = n => Child(pause, n, typeof(RectTransform), typeof(EventTrigger)).GetComponent<EventTrigger>();
+            Func<string, Image> image = n => Child(pause, n, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            popup.btnExit = button("btnExit");
+            popup.btnResum = button("btnResum");
+            popup.btnReplay = button("btnReplay");
+            popup.btnSound = button("btnSound");
+            popup.imgButtonSound = image("imgButtonSound");
+            popup.imgIconSound = image("imgIconSound");
+            popup.btnMusic = button("btnMusic");
+            popup.imgButtonMusic = image("imgButtonMusic");
+            popup.imgIconMusic = image("imgIconMusic");
+            popup.btnSelectControllType1 = button("btnSelectControllType1");
+            popup.btnSelectControllType2 = button("btnSelectControllType2");
+            popup.btnSelectControll = button("btnSelectControll");
+            popup.btnSelect = Child(pause, "btnSelect", typeof(RectTransform));
+            popup.imgSelectControllType1 = image("imgSelectControllType1");
+            popup.imgSelectControllType2 = image("imgSelectControllType2");
             popup.dailyMission = Child(pause, "dailyMission", typeof(RectTransform), typeof(UIDailyMissionPause)).GetComponent<UIDailyMissionPause>();
             return popup;
         }
@@ -190,8 +207,9 @@ namespace Host
             {
                 GameObject hook = Child(go, "hook", typeof(HookController), typeof(BoxCollider2D), typeof(Rigidbody2D));
                 var box = hook.GetComponent<BoxCollider2D>();
-                // The hook flies out to the skill distance (6) on either side along the boss's row.
-                box.size = new Vector2(12.4f, 0.8f);
+                // The hook flies out to the skill distance (6) on either side along the boss's row, at
+                // every depth scale of the boss (0.7 to 1).
+                box.size = new Vector2(2 * 6 / 0.7f, 0.8f);
                 box.isTrigger = true;
                 box.enabled = false;
                 hook.GetComponent<Rigidbody2D>().isKinematic = true;

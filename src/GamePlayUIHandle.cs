@@ -729,6 +729,9 @@ public class GamePlayUIHandle : MonoBehaviour
     {
         PlayerController player = PlayerController.Instance;
         PLAYER_ARMS arm = player.playerArms;
+        // The AWM aims while its button is held and fires when it is let go.
+        if (arm == PLAYER_ARMS.AWM_GUN && (isLeft ? player.isAttackLeft : player.isAttackRight))
+            player.OnShootingAwmGun();
         if (arm != PLAYER_ARMS.AK47 && arm != PLAYER_ARMS.GATLING_GUN && arm != PLAYER_ARMS.FIRE_GUN)
             return;
         if (isLeft)

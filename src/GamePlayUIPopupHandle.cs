@@ -319,7 +319,7 @@ public class GamePlayUIPopupHandle : MonoBehaviour
         if (SoundManager.Instance.isMuteBGM)
         {
             SoundManager.Instance.OnSetBGM(SOUND_STATE.ON);
-            SoundManager.Instance.OnPlayBGM("bgm_home");
+            SoundManager.Instance.OnPlayBGM("bgm_ingame");
             SoundManager.Instance.OnPlaySFX("click_button");
         }
         else

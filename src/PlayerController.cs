@@ -516,8 +516,8 @@ public class PlayerController : MonoBehaviour
                 OnSetAnimationBody(PLAYER_BODY_STATE.IDE_LEFT);
                 break;
             case PLAYER_BODY_STATE.ATTACK_RIGHT:
-                OnSetAnimationLeg(PLAYER_LEG_STATE.IDE_LEFT);
-                OnSetAnimationBody(PLAYER_BODY_STATE.IDE_LEFT);
+                OnSetAnimationLeg(PLAYER_LEG_STATE.IDE_RIGHT);
+                OnSetAnimationBody(PLAYER_BODY_STATE.IDE_RIGHT);
                 break;
         }
     }

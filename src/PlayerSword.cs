@@ -100,9 +100,9 @@ public class PlayerSword : MonoBehaviour
 								}
 								else
 								{
-									// Non-EDEN skins use ten times the base sword damage instead
+									// Non-EDEN skins use ten times the (upgraded) sword damage instead
 									// of sword damage plus strength.
-									damage = DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD)*10;
+									damage = (int)GameManager.Instance.modelSword.damage*10;
 								}
 
 								
@@ -125,7 +125,7 @@ public class PlayerSword : MonoBehaviour
 								}
 								else
 								{
-									damage = DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD)*10;
+									damage = (int)GameManager.Instance.modelSword.damage*10;
 								}
 								
 								if(monster.modelMonster.type != GameSupport.MONSTER_TYPE.BAT && monster.monsterState != GameSupport.MONSTER_STATE.APPEAR_LEFT && monster.monsterState != GameSupport.MONSTER_STATE.APPEAR_RIGHT)
@@ -152,7 +152,7 @@ public class PlayerSword : MonoBehaviour
 								}
 								else
 								{
-									damage = DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD)*10;
+									damage = (int)GameManager.Instance.modelSword.damage*10;
 								}
 								boss.OnHit (damage, false, GameSupport.PLAYER_ARMS.SWORD);
 								
@@ -170,7 +170,7 @@ public class PlayerSword : MonoBehaviour
 								}
 								else
 								{
-									damage = DataManager.OnGetBaseDamage(GameSupport.PLAYER_ARMS.SWORD)*10;
+									damage = (int)GameManager.Instance.modelSword.damage*10;
 								}
 								boss.OnHit(damage, true, GameSupport.PLAYER_ARMS.SWORD);
 								
