@@ -139,7 +139,7 @@ public class SkillPanel : MonoBehaviour
         }
         else
         {
-            onShowNotEnoughGold(price);
+            UIShopItemWeaponController.OnShowNotEnoughGold(price);
         }
     }
 
@@ -239,28 +239,5 @@ public class SkillPanel : MonoBehaviour
             return ResourceMapHandle.Instance.OnGetIconSpell(type);
         }
         return ResourceHomeHandle.Instance.OnGetIconSpell(type);
-    }
-
-    /// <summary>
-    /// Same path as the weapon upgrade popup: the shortfall popup gets its own stack entry, and its
-    /// OK pops it and opens the gold exchange.
-    /// </summary>
-    private void onShowNotEnoughGold(int price)
-    {
-        string message = "你需要 " + (price - GameManager.Instance.gold).ToString("#,##0") + "  金币来完成你的购买";
-        if (UIMapHandle.Instance != null)
-            UIMapHandle.Instance.currentUI.Push(MAP_PANEL_UI.POPUP_NOT_ENOUGH_MONEY);
-        if (UIHomeHandle.Instance != null)
-            UIHomeHandle.Instance.currentUI.Push(HOME_PANEL_UI.POPUP_NOT_ENOUGH_MONEY);
-
-        UIMapPopUpHandle.Instance.OnShow(message, () =>
-        {
-            if (UIMapHandle.Instance != null)
-                UIMapHandle.Instance.currentUI.Pop();
-            if (UIHomeHandle.Instance != null)
-                UIHomeHandle.Instance.currentUI.Pop();
-
-            UIBuyGoldController.Instance.OnShow();
-        });
     }
 }

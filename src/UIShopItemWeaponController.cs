@@ -199,7 +199,7 @@ public class UIShopItemWeaponController : MonoBehaviour
         }
         else if (GameManager.Instance.gold < price)
         {
-            onShowPopup("你需要 " + (price - GameManager.Instance.gold).ToString("#,##0") + "  金币来完成你的购买", true, false);
+            OnShowNotEnoughGold(price);
         }
     }
 
@@ -351,7 +351,12 @@ public class UIShopItemWeaponController : MonoBehaviour
     /// The shared OK popup with its own POPUP_NOT_ENOUGH_MONEY stack entry, popped by its OK. For a
     /// shortfall the OK then opens the store (diamonds) or the gold exchange (gold).
     /// </summary>
-    private void onShowPopup(string message, bool isShortfall, bool isDiamond)
+    public static void OnShowNotEnoughGold(int price)
+    {
+        onShowPopup("你需要 " + (price - GameManager.Instance.gold).ToString("#,##0") + "  金币来完成你的购买", true, false);
+    }
+
+    static void onShowPopup(string message, bool isShortfall, bool isDiamond)
     {
         if (UIMapHandle.Instance != null)
             UIMapHandle.Instance.currentUI.Push(MAP_PANEL_UI.POPUP_NOT_ENOUGH_MONEY);

@@ -310,10 +310,11 @@ namespace Game.Tests
             Clean();
 
             Restart();
+            int gold = GameManager.Instance.gold;
             Assert.NotNull(GameObject.Find("Chest1/ChestOn"));
             Do("tap Chest1");
             Assert.Null(GameObject.Find("PopupClaimStarReward"));
-            Assert.Equal(500, GameManager.Instance.gold);
+            Assert.Equal(gold, GameManager.Instance.gold);
             Clean();
         }
 
