@@ -132,6 +132,7 @@ public class GamePlayUIPopupHandle : MonoBehaviour
         GameSupportUI.OnInitButton(btnSelectControll, onClickSelectControllType);
         Messenger.AddListener("102", () =>
         {
+            if (this == null) return; // a handler left by an earlier visit of the scene
             // Hiding the button first stops a second tap from triggering it while the ad is shown.
             btnWatchVideos.gameObject.SetActive(false);
             AdsManager.Instance.ShowVideosAds(2);

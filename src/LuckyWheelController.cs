@@ -72,6 +72,7 @@ public class LuckyWheelController : MonoBehaviour {
         GameManager.Instance.OnSubcribeDiamondText(gameObject);
         OnUpdateGold();
         OnUpdateDiamond();
+        GameManager.Instance.modelLuckyWheel.CheckResetAll();
 
         // The lock is cleared when the screen opens, so a spin interrupted by disabling the object
         // cannot leave the buttons locked. The screen always opens on the free wheel.
@@ -146,10 +147,10 @@ public class LuckyWheelController : MonoBehaviour {
             selectedItem = new ModelItemLuckyWheel();
             switch (currentMenu) {
                 case 1:
-                    // A free spin counts as available only when the video variant of the button is
-                    // hidden, meaning the ten-minute cooldown in setupSpinBtn/Update has elapsed.
-                    // Otherwise the no-network-ads popup opens and the spin is refused.
-                    if (!btnSpinFreeYesVideo.activeSelf) {
+                    // A free spin counts as available only when one is left and the video variant
+                    // of the button is hidden, meaning the ten-minute cooldown in setupSpinBtn/Update
+                    // has elapsed. Otherwise the no-network-ads popup opens and the spin is refused.
+                    if (!btnSpinFreeYesVideo.activeSelf && GameManager.Instance.modelLuckyWheel.CurrentFreeSpin > 0) {
                         islockBtn = true;
                         selectedItem = GameManager.Instance.modelLuckyWheel.getRandomFreeWheel();
                         // The counter drops and the cooldown restarts before saving. Saving before

@@ -34,7 +34,7 @@ public class OnlineReward : MonoBehaviour
     void Start(){
         Messenger.AddListener("101", () =>
             {
-                OnClickClaimCallBack ();
+                if (this != null) OnClickClaimCallBack ();
             });
     }
 
@@ -72,6 +72,7 @@ public class OnlineReward : MonoBehaviour
     private void resetData(){
 		GameManager.Instance.ForceGetOnlineReward = false;
         isShowingData = false;
+        modelItemReward = new ModelItem[3];
 
         listImageIcon [0].gameObject.SetActive (false);
         listImageIcon [1].gameObject.SetActive (false);
@@ -228,10 +229,6 @@ public class OnlineReward : MonoBehaviour
 	void tickTime(){
 		if(gameObject.activeSelf) {
             txtTime.text = GameManager.Instance.GetRemainTimeString ();
-
-            if (GameManager.Instance.remainTime == 0) {
-                GameManager.Instance.ForceGetOnlineReward = true;
-            }
 
 			handleAutoShow();
 		}

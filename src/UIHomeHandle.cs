@@ -27,7 +27,6 @@ public class UIHomeHandle : MonoBehaviour
 
     [Header("Panels")]
     public LuckyWheelController luckyWheel;
-    public UIEquip uiEquip;
     public UIEquipPanel equipPanel;
     public UIQuestPanel questPanel;
     public Checkin checkin;
@@ -144,10 +143,6 @@ public class UIHomeHandle : MonoBehaviour
             {
                 luckyWheel.OnClickBackButton();
             }
-            else if (uiEquip.gameObject.activeSelf)
-            {
-                uiEquip.OnClickBackButton();
-            }
             else if (questPanel.gameObject.activeSelf)
             {
                 questPanel.OnHide();
@@ -187,12 +182,12 @@ public class UIHomeHandle : MonoBehaviour
 
     public void OnShowEquip()
     {
-        uiEquip.gameObject.SetActive(true);
+        equipPanel.OnShow(FocusPanel.WEAPON);
     }
 
     public void BackFromEquipPanel()
     {
-        uiEquip.gameObject.SetActive(false);
+        equipPanel.OnHide();
     }
 
     /// <summary>
