@@ -46,6 +46,7 @@ namespace Host
 
             // The home screen's own buttons (btnPlay is UIHomeHandle's): each opens its panel.
             home.btnOnlineReward = Btn(ui, "btnOnlineReward", () => home.onlineReward.ShowOnlineReward());
+            home.btnWatchVideo = Btn(ui, "btnWatchVideo", home.OnClickWatchVideo);
             Btn(ui, "btnLuckyWheel", home.OnShowLuckyWheel);
             Btn(ui, "btnEquip", home.OnShowEquip);
             Btn(ui, "btnQuest", home.questPanel.OnShow);

@@ -232,6 +232,15 @@ public class UIHomeHandle : MonoBehaviour
     #endregion
 
     #region Watch video for coins
+    /// <summary>
+    /// The video button: rolls the coins (AdsManager reward 1), then plays the video that gives them.
+    /// </summary>
+    public void OnClickWatchVideo()
+    {
+        AdsManager.Instance.GetRandomCoin(1);
+        AdsManager.Instance.ShowVideosAds(1);
+    }
+
     public void HideBtnWatchVideo()
     {
         btnWatchVideo.SetActive(false);

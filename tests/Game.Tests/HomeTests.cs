@@ -240,7 +240,7 @@ namespace Game.Tests
         public void AWatchedVideoGivesTheRolledCoins()
         {
             ToHome();
-            Do("call AdsManager.GetRandomCoin 1", "call AdsManager.ShowVideosAds 1", "wait 0.1");
+            Do("tap btnWatchVideo", "wait 0.1");
 
             int coins = AdsManager.Instance.AddRandomCoin.get();
             Assert.InRange(coins, 50, 99);
