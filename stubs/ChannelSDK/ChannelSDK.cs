@@ -11,32 +11,28 @@ namespace ChannelSDK
     /// <summary>One payment request as the SDK received it, with the answer it gave.</summary>
     public sealed class Payment
     {
-        public Payment(string product, string description, int priceInFen, bool paid)
+        public Payment(string product, int priceInFen, bool paid)
         {
             Product = product;
-            Description = description;
             PriceInFen = priceInFen;
             Paid = paid;
         }
 
         public string Product { get; }
-        public string Description { get; }
         /// <summary>The price in fen (1/100 yuan), e.g. 600 for 6.00 元.</summary>
         public int PriceInFen { get; }
         public bool Paid { get; }
     }
 
-    /// <summary>One ad request: its kind (interstitial, video, banner) and placement name.</summary>
+    /// <summary>One ad request: its kind (interstitial, video, banner).</summary>
     public sealed class AdShowing
     {
-        public AdShowing(string kind, string placement)
+        public AdShowing(string kind)
         {
             Kind = kind;
-            Placement = placement;
         }
 
         public string Kind { get; }
-        public string Placement { get; }
     }
 
     /// <summary>The channel's billing: answers every payment at once.</summary>
@@ -57,7 +53,7 @@ namespace ChannelSDK
         public static void Pay(string product, string description, int priceInFen, Action<bool> done)
         {
             bool paid = TestPaid;
-            Calls.Add(new Payment(product, description, priceInFen, paid));
+            Calls.Add(new Payment(product, priceInFen, paid));
             if (done != null) done(paid);
         }
     }
@@ -76,7 +72,7 @@ namespace ChannelSDK
         /// <summary>Shows an ad of that kind at that placement; done receives watched (always true).</summary>
         public static void Show(string kind, string placement, Action<bool> done)
         {
-            Calls.Add(new AdShowing(kind, placement));
+            Calls.Add(new AdShowing(kind));
             if (done != null) done(true);
         }
     }

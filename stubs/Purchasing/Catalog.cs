@@ -8,8 +8,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
+        NonConsumable = 1,
     }
 
     public class GooglePlay
@@ -38,42 +37,24 @@ namespace UnityEngine.Purchasing
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    /// <summary>The products to offer.</summary>
+    /// <summary>The products to offer (no store reads them).</summary>
     public class ConfigurationBuilder
     {
-        internal readonly List<ProductDefinition> Definitions = new List<ProductDefinition>();
-
-        public ConfigurationBuilder() { }
-
-        /// <summary>Adds a product; a second product with the same id is ignored.</summary>
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
             if (string.IsNullOrEmpty(id)) throw new ArgumentException("A product needs an id.", nameof(id));
-            if (!Definitions.Exists(d => d.id == id)) Definitions.Add(new ProductDefinition(id, type));
             return this;
         }
     }
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
-
         public string id { get; }
         public ProductType type { get; }
     }
 
     public class Product
     {
-        internal Product(ProductDefinition definition, bool availableToPurchase)
-        {
-            this.definition = definition;
-            this.availableToPurchase = availableToPurchase;
-        }
-
         public ProductDefinition definition { get; }
         public bool availableToPurchase { get; }
         /// <summary>No store, so no product was ever bought.</summary>
@@ -82,11 +63,6 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        internal ProductCollection(Product[] all)
-        {
-            this.all = all;
-        }
-
         public Product[] all { get; }
     }
 }

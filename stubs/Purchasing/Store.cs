@@ -3,16 +3,9 @@
 // and no purchase goes through it.
 namespace UnityEngine.Purchasing
 {
-    public enum InitializationFailureReason
-    {
-        NoProductsAvailable,
-    }
+    public enum InitializationFailureReason { }
 
-    public enum PurchaseFailureReason
-    {
-        PaymentDeclined,
-        ProductUnavailable,
-    }
+    public enum PurchaseFailureReason { }
 
     public enum PurchaseProcessingResult
     {
@@ -37,11 +30,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
         public Product purchasedProduct { get; }
     }
 }

@@ -44,23 +44,20 @@ namespace Spine
 
     public class Event
     {
-        internal readonly float time;
-        internal Event(EventData data, float time) { Data = data; this.time = time; }
+        internal Event(EventData data) { Data = data; }
         public EventData Data { get; }
     }
 
     public class TrackEntry
     {
-        internal readonly int trackIndex;
         internal readonly bool loop;
         // times are summed in double and compared with a small tolerance, so that n frames of 1/n s make 1 s
         internal double delay, trackTime;
         internal bool applied, completed;
         internal TrackEntry next;
 
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            this.trackIndex = trackIndex;
             Animation = animation;
             this.loop = loop;
         }
@@ -90,7 +87,7 @@ namespace Spine
         /// Any name is accepted: the placeholder data has every animation.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            var entry = new TrackEntry(trackIndex, Animation.Find(animationName), loop);
+            var entry = new TrackEntry(Animation.Find(animationName), loop);
             SetCurrent(trackIndex, entry);
             Drain();
             return entry;
@@ -100,7 +97,7 @@ namespace Spine
         /// and delay &lt;= 0 means at its end (plus delay). On an empty track it plays now.</summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            var entry = new TrackEntry(trackIndex, Animation.Find(animationName), loop);
+            var entry = new TrackEntry(Animation.Find(animationName), loop);
             TrackEntry last = GetCurrent(trackIndex);
             if (last == null)
             {
@@ -214,7 +211,7 @@ namespace Spine
 
         void QueueEvent(TrackEntry entry, (string name, float time) e)
         {
-            queue.Enqueue((Kind.Event, entry, new Event(new EventData(e.name), e.time)));
+            queue.Enqueue((Kind.Event, entry, new Event(new EventData(e.name))));
         }
 
         /// <summary>Calls the queued listeners in order. Listeners that set animations add to the same

@@ -14,19 +14,13 @@ namespace Stubs.Tracking
     /// <summary>One request as the server received it.</summary>
     public sealed class TrackedRequest
     {
-        public TrackedRequest(string method, string path, string body, IReadOnlyDictionary<string, string> form)
+        public TrackedRequest(string method, IReadOnlyDictionary<string, string> form)
         {
             Method = method;
-            Path = path;
-            Body = body;
             Form = form;
         }
 
         public string Method { get; }
-        /// <summary>The URL path, e.g. "/api/StickmanAndZombie".</summary>
-        public string Path { get; }
-        /// <summary>The raw request body.</summary>
-        public string Body { get; }
         /// <summary>Fields of an application/x-www-form-urlencoded body, decoded; empty otherwise.</summary>
         public IReadOnlyDictionary<string, string> Form { get; }
     }
@@ -74,9 +68,6 @@ namespace Stubs.Tracking
                 && uri.IsLoopback ? uri.AbsoluteUri : null;
         }
 
-        /// <summary>The base URL while running ("http://127.0.0.1:PORT/"), else null.</summary>
-        public string BaseUrl { get; private set; }
-
         /// <summary>A snapshot of the requests received so far, oldest first.</summary>
         public IReadOnlyList<TrackedRequest> Requests
         {
@@ -102,7 +93,6 @@ namespace Stubs.Tracking
                     continue; // the port was taken in between; try another
                 }
                 listener = candidate;
-                BaseUrl = url;
                 loop = new Thread(() => Serve(candidate)) { IsBackground = true, Name = "TrackingServer" };
                 loop.Start();
                 return url;
@@ -115,7 +105,6 @@ namespace Stubs.Tracking
             HttpListener running = listener;
             if (running == null) return;
             listener = null;
-            BaseUrl = null;
             running.Close();
             loop.Join(TimeSpan.FromSeconds(5));
             loop = null;
@@ -165,7 +154,7 @@ namespace Stubs.Tracking
             bool isForm = request.ContentType != null
                 && request.ContentType.StartsWith("application/x-www-form-urlencoded", StringComparison.OrdinalIgnoreCase);
             var form = isForm ? DecodeForm(body) : new Dictionary<string, string>();
-            lock (gate) requests.Add(new TrackedRequest(request.HttpMethod, request.Url.AbsolutePath, body, form));
+            lock (gate) requests.Add(new TrackedRequest(request.HttpMethod, form));
 
             HttpListenerResponse response = context.Response;
             bool isPost = request.HttpMethod == "POST";

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject, Component and Behaviour: components on an object, active
-// self and in hierarchy (SetActive sends OnEnable/OnDisable), Find by name, tag and layer, and
+// self and in hierarchy (SetActive sends OnEnable/OnDisable), Find by name, and
 // SendMessage/BroadcastMessage by name.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ namespace UnityEngine
         internal Scene scene;
         Transform transformField;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -57,7 +56,6 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public void SetActive(bool value)
         {
@@ -127,16 +125,8 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool any = false;
@@ -168,8 +158,6 @@ namespace UnityEngine
         public string tag { get { return gameObjectField.tag; } set { gameObjectField.tag = value; } }
         public bool CompareTag(string tag) { return gameObjectField.tag == tag; }
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectField.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>()
@@ -180,13 +168,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectField.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObjectField.BroadcastMessage(methodName, parameter, options);
         }
     }
 

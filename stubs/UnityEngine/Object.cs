@@ -23,8 +23,6 @@ namespace UnityEngine
             set { if (this is Component c && (object)c.gameObject != null) c.gameObject.name = value; else objectName = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
-
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
         public static bool operator ==(Object a, Object b)
         {
@@ -60,10 +58,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             return Instantiate(original, null, false, default(Vector3), default(Quaternion), false);
-        }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Instantiate(original, parent, false, default(Vector3), default(Quaternion), false);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -164,7 +158,6 @@ namespace UnityEngine
     /// <summary>Text loaded with Resources.Load.</summary>
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; private set; }
     }
@@ -173,7 +166,7 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
     public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {

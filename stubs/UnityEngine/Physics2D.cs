@@ -13,7 +13,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-        public int value { get { return mask; } set { mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { mask = intVal }; }
     }
@@ -75,7 +74,6 @@ namespace UnityEngine
     {
         internal Collider2D colliderField;
         internal float distance;
-        internal Vector2 point;
         public Collider2D collider { get { return colliderField; } }
         public Transform transform { get { return colliderField != null ? colliderField.transform : null; } }
         /// <summary>True when the query hit something.</summary>
@@ -139,7 +137,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 c.Bounds(out Vector2 centre, out Vector2 h);
                 if (SweepRoundedBox(origin, dir, distance, centre, h + half, radius, out float t))
-                    hits.Add(new RaycastHit2D { colliderField = c, distance = t, point = origin + dir * t });
+                    hits.Add(new RaycastHit2D { colliderField = c, distance = t });
             }
             return hits.OrderBy(x => x.distance).ToArray();
         }

@@ -29,7 +29,7 @@ namespace UnityEngine
         internal static void Reset() { time = 0; deltaTime = 0; unscaledTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, A = 97, T = 116 }
+    public enum KeyCode { Escape = 27, A = 97, T = 116 }
 
     public static class Input
     {

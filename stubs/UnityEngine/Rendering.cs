@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's rendering side: renderers (sorting only; nothing is drawn), Sprite and
 // textures, TextMesh, Camera (an orthographic projection onto Screen.width x Screen.height),
-// RectTransformUtility, Animator (keeps the state and triggers it was given) and ParticleSystem
+// RectTransformUtility, Animator (plays the clips of triggers from the host's table) and ParticleSystem
 // (play state only).
 using System;
 using System.Collections.Generic;
@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        internal Texture2D() { }
         public Texture2D(int width, int height) { widthField = width; heightField = height; }
         public int width { get { return widthField; } }
         public int height { get { return heightField; } }
@@ -44,7 +43,6 @@ namespace UnityEngine
     {
         internal Texture2D texture;
         internal Rect rect;
-        internal Vector2 pivot;
         internal Sprite() { }
 
         /// <summary>As in Unity, the rectangle must lie inside the texture.</summary>
@@ -55,7 +53,7 @@ namespace UnityEngine
                 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
                 throw new ArgumentException(string.Format("Could not create sprite ({0}, {1}, {2}, {3}) from a {4}x{5} texture.",
                     rect.x, rect.y, rect.width, rect.height, texture.width, texture.height));
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, name = texture.name };
         }
     }
 
@@ -124,18 +122,15 @@ namespace UnityEngine
         public float length { get { return lengthField; } }
     }
 
-    /// <summary>Keeps the state it was told to play and the triggers that are set; it has no
-    /// controller, so every state lasts PlaceholderStateLength seconds. A trigger whose clip the host's
-    /// table knows plays that clip at once (using the trigger up); at the clip's end its animation events
+    /// <summary>It has no controller, so every state lasts PlaceholderStateLength seconds. A trigger whose
+    /// clip the host's table knows plays that clip at once; at the clip's end its animation events
     /// are sent by name to the scripts on the Animator's object, if the Animator is still active.</summary>
     public class Animator : Behaviour
     {
         internal const float PlaceholderStateLength = 1f;
-        internal int currentState;
-        internal readonly HashSet<string> triggers = new HashSet<string>();
 
         /// <summary>Clips are art: the host's table gives the clip a trigger starts (its length, the events
-        /// at its end), or null for a trigger that only stays set.</summary>
+        /// at its end), or null for a trigger that starts none.</summary>
         public static Func<string, (float length, string[] events)?> TriggerClips;
         static readonly List<(Animator animator, float end, string[] events)> clips = new List<(Animator, float, string[])>();
 
@@ -162,14 +157,14 @@ namespace UnityEngine
         {
             return new AnimatorStateInfo { lengthField = PlaceholderStateLength };
         }
-        public void Play(int stateNameHash) { currentState = stateNameHash; }
+        public void Play(int stateNameHash) { }
         public void SetTrigger(string name)
         {
             (float length, string[] events)? clip = TriggerClips?.Invoke(name);
-            if (clip == null) { triggers.Add(name); return; }
+            if (clip == null) return;
             clips.Add((this, Time.time + clip.Value.length, clip.Value.events));
         }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
+        public void ResetTrigger(string name) { }
     }
 
     /// <summary>Play state only. A system plays when its object becomes active if playOnAwake is set

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using Stubs.Tracking;
 
@@ -75,8 +74,6 @@ namespace UnityEngine
 
         /// <summary>Null on success; the failure or the non-2xx status otherwise.</summary>
         public string error { get { return isDone ? errorField : null; } }
-
-        public string text { get { return isDone ? Encoding.UTF8.GetString(bytesField) : ""; } }
 
         /// <summary>A texture of the PNG's size (from its IHDR header); 1x1 for anything else.</summary>
         public Texture2D texture

@@ -17,9 +17,6 @@ namespace UnityEngine.UI
                 return (RectTransform)gameObject.transform;
             }
         }
-
-        /// <summary>Sizes the RectTransform to the graphic's own pixel size, where it has one.</summary>
-        public virtual void SetNativeSize() { }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -39,7 +36,7 @@ namespace UnityEngine.UI
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 
         /// <summary>The sprite's pixel size; a placeholder sprite without a texture keeps the current size.</summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (sprite == null || sprite.texture == null) return;
             rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
