@@ -133,7 +133,7 @@ namespace UnityEngine
                 foreach (Component c in go.components.ToArray())
                     if (c is Behaviour b && b.enabledSent && !go.activeInHierarchy)
                     {
-                        if (b is MonoBehaviour mb) StopCoroutines(mb, x => true);
+                        if (b is MonoBehaviour mb) StopCoroutines(mb);
                         SendDisable(b);
                     }
         }
@@ -168,7 +168,7 @@ namespace UnityEngine
             if (c is Behaviour b)
             {
                 if (b.enabledSent) SendDisable(b);
-                if (b is MonoBehaviour mb) { StopCoroutines(mb, x => true); CancelInvoke(mb, null); }
+                if (b is MonoBehaviour mb) { StopCoroutines(mb); CancelInvoke(mb, null); }
                 if (b.awoken) Message(b, "OnDestroy", null);
             }
             c.destroyed = true;
@@ -193,9 +193,9 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine c in coroutines) if (c.owner == (object)owner && which(c)) c.done = true;
+            foreach (Coroutine c in coroutines) if (c.owner == (object)owner) c.done = true;
         }
 
         static void Resume(Coroutine co)

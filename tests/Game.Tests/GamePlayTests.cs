@@ -9,6 +9,7 @@ using Stubs.Tracking;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -545,11 +546,6 @@ namespace Game.Tests
         internal static void NoExceptions()
         {
             Assert.DoesNotContain(Debug.Lines.Skip(linesAtStart), l => l.StartsWith("Exception"));
-        }
-
-        internal static string Text(string name)
-        {
-            return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
         }
 
         internal static bool RunUntil(Func<bool> done, float maxSeconds)

@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.Play;
 using Billing = ChannelSDK.Billing;
 
 namespace Game.Tests
@@ -561,18 +562,6 @@ namespace Game.Tests
         bool Logged(string start)
         {
             return Debug.Lines.Skip(lines).Any(l => l.StartsWith(start));
-        }
-
-        JObject Saved(string file)
-        {
-            return JObject.Parse(File.ReadAllText(Path.Combine(save, "Data", file)));
-        }
-
-        static string Text(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.True(go != null, "no active " + name);
-            return go.GetComponent<Text>().text;
         }
 
         static void Payment(string product, int priceInFen)

@@ -6,6 +6,7 @@ using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Play;
 
 namespace Game.Tests
 {
@@ -628,18 +629,6 @@ namespace Game.Tests
         bool Logged(string start)
         {
             return Debug.Lines.Skip(lines).Any(l => l.StartsWith(start));
-        }
-
-        JObject Saved(string file)
-        {
-            return JObject.Parse(File.ReadAllText(Path.Combine(save, "Data", file)));
-        }
-
-        static string Text(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            Assert.True(go != null, "no active " + name);
-            return go.GetComponent<UnityEngine.UI.Text>().text;
         }
 
         static GameObject Level(int map, int level)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Host;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -33,5 +34,19 @@ namespace Game.Tests
         }
 
         public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+        /// <summary>The text of an active Text.</summary>
+        public static string Text(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            Assert.True(go != null, "no active " + name);
+            return go.GetComponent<UnityEngine.UI.Text>().text;
+        }
+
+        /// <summary>A data file that the game saved in this run's save folder.</summary>
+        public static JObject Saved(string file)
+        {
+            return JObject.Parse(File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH"), "Data", file)));
+        }
     }
 }
