@@ -1,7 +1,6 @@
 // Stand-in for the payment-and-ads channel SDK behind SDKManager (UPay and ShowAdvertising): no
-// store and no ad network. A payment always answers unpaid, unless a test's own call has set
-// Billing.TestPaid; an ad "plays" at once and reports that it was watched. Each call is recorded
-// for tests, and Engine.Reset clears the records and the test switch.
+// store and no ad network. A payment always answers unpaid; an ad "plays" at once and reports that
+// it was watched. Each call is recorded for tests, and Engine.Reset clears the records.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,20 +40,16 @@ namespace ChannelSDK
         /// <summary>Every payment asked for since the last reset, oldest first.</summary>
         public static readonly List<Payment> Calls = new List<Payment>();
 
-        /// <summary>For tests only: when true, payments answer paid. The game never sets it.</summary>
-        public static bool TestPaid;
-
         static Billing()
         {
-            Engine.OnReset += () => { Calls.Clear(); TestPaid = false; };
+            Engine.OnReset += () => Calls.Clear();
         }
 
-        /// <summary>Asks the player to pay; done receives paid (false unless TestPaid).</summary>
+        /// <summary>Asks the player to pay; done receives paid, which is always false here.</summary>
         public static void Pay(string product, string description, int priceInFen, Action<bool> done)
         {
-            bool paid = TestPaid;
-            Calls.Add(new Payment(product, priceInFen, paid));
-            if (done != null) done(paid);
+            Calls.Add(new Payment(product, priceInFen, false));
+            if (done != null) done(false);
         }
     }
 
