@@ -526,31 +526,11 @@ namespace Game.Tests
             finally { Time.timeScale = 1; }
         }
 
-        /// <summary>Runs host commands; a tap on an object that is not there, or a call that fails, fails the test.</summary>
-        static void Do(params string[] commands)
-        {
-            foreach (string c in commands)
-            {
-                var output = new StringWriter();
-                TextWriter console = Console.Out;
-                Console.SetOut(output);
-                try { Commands.Run(c); }
-                finally { Console.SetOut(console); }
-                string error = output.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("error: "));
-                Assert.True(error == null, c + ": " + error);
-            }
-        }
-
         /// <summary>Touches one object (a row's button among rows of buttons with the same name).</summary>
         static void TapObject(GameObject go)
         {
             UnityEngine.EventSystems.Pointer.Tap(go);
             Engine.Step();
-        }
-
-        static void Until(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
         }
 
         /// <summary>No exception in this run.</summary>

@@ -597,26 +597,6 @@ namespace Game.Tests
             Assert.Equal("3.Map", Play.Scene);
         }
 
-        /// <summary>Runs host commands; a tap on an object that is not there, or a call that fails, fails the test.</summary>
-        static void Do(params string[] commands)
-        {
-            foreach (string c in commands)
-            {
-                var output = new StringWriter();
-                TextWriter console = Console.Out;
-                Console.SetOut(output);
-                try { Commands.Run(c); }
-                finally { Console.SetOut(console); }
-                string error = output.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("error: "));
-                Assert.True(error == null, c + ": " + error);
-            }
-        }
-
-        static void Until(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
-        }
-
         /// <summary>No exception while the map was the scene (what a scene loaded from it does is its own).</summary>
         void Clean()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -28,9 +29,25 @@ namespace Game.Tests
             Host.Game.Start();
         }
 
+        /// <summary>Runs host commands; a tap on an object that is not there, or a call that fails, fails the test.</summary>
         public static void Do(params string[] commands)
         {
-            foreach (string c in commands) Commands.Run(c);
+            foreach (string c in commands)
+            {
+                var output = new StringWriter();
+                TextWriter console = Console.Out;
+                Console.SetOut(output);
+                try { Commands.Run(c); }
+                finally { Console.SetOut(console); }
+                string error = output.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("error: "));
+                Assert.True(error == null, c + ": " + error);
+            }
+        }
+
+        /// <summary>Runs frames until done, at most that many seconds.</summary>
+        public static void Until(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f) Engine.Run(0.1f);
         }
 
         public static string Scene { get { return SceneManager.GetActiveScene().name; } }
