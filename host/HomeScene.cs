@@ -9,7 +9,7 @@ namespace Host
 {
     /// <summary>The objects of the scene, with their real components (jobs.md §1.2): the home screen
     /// (UIHomeHandle, the first root, so it wakes first) with its buttons, and the panels it opens, each
-    /// built inactive: lucky wheel, equipment, quests, check-in (with the bonus viewer), online reward,
+    /// built inactive: lucky wheel, equipment (as on the map), quests, check-in (with the bonus viewer), online reward,
     /// month card, gift packs, help pages. The store and the gold exchange are built active (their Awake
     /// hides them), the OK popup likewise. Buttons that the editor wires to a panel (opening it, closing it,
     /// a public method) are wired here as those persistent calls.</summary>
@@ -135,40 +135,17 @@ namespace Host
             return wheel;
         }
 
-        /// <summary>The equipment screen: UIEquip (opened by UIHomeHandle.OnShowEquip) and UIEquipPanel
-        /// (the back key's Equip entry) on one object over the same three panels, the weapon upgrade popup,
-        /// the weapon shop with its item tab, and the stickman preview.</summary>
+        /// <summary>The equipment screen, as on the map: UIEquipPanel (opened by UIHomeHandle.OnShowEquip, the
+        /// back key's Equip entry) with its three tabs and panels, the weapon upgrade popup, the weapon shop with
+        /// its item tab, the stickman preview, and the back button.</summary>
         static void Equip(GameObject ui, UIHomeHandle home)
         {
-            GameObject go = Child(ui, "UIEquip", typeof(RectTransform), typeof(UIEquip), typeof(UIEquipPanel));
-            var equip = go.GetComponent<UIEquip>();
-            var panel = go.GetComponent<UIEquipPanel>();
-            var weapon = Child(go, "WeaponPanel", typeof(RectTransform), typeof(WeaponPanel)).GetComponent<WeaponPanel>();
-            var stickman = Child(go, "StickmanPanel", typeof(RectTransform), typeof(StickmanPanel)).GetComponent<StickmanPanel>();
-            var skill = Child(go, "SkillPanel", typeof(RectTransform), typeof(SkillPanel)).GetComponent<SkillPanel>();
-            equip.weaponPanel = panel.weaponPanel = weapon;
-            equip.stickmanPanel = panel.stickmanPanel = stickman;
-            equip.skillPanel = panel.skillPanel = skill;
-            weapon.PrefabUnitItem = Resources.Load<GameObject>(UnitItemPath);
-            weapon.txtEquipItemSlot1 = Child(Child(weapon.gameObject, "equipItemSlot1Badge", typeof(RectTransform)), "txtEquipItemSlot1", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-            weapon.txtEquipItemSlot2 = Child(Child(weapon.gameObject, "equipItemSlot2Badge", typeof(RectTransform)), "txtEquipItemSlot2", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-            var upgrade = Child(go, "UIUpgradeWeaponPopup", typeof(RectTransform), typeof(UIUpgradeWeaponPopup)).GetComponent<UIUpgradeWeaponPopup>();
-            upgrade.gameObject.SetActive(false);
-            weapon.uiPopupUpgrade = upgrade;
-            var preview = Child(go, "PlayerPreview", typeof(RectTransform), typeof(PlayerUIAnimation)).GetComponent<PlayerUIAnimation>();
-            weapon.playerAnimation = stickman.playerAnimation = preview;
-
-            GameObject shopGo = Child(ui, "UIShopItemWeapon", typeof(RectTransform), typeof(UIShopItemWeaponController));
-            var shop = shopGo.GetComponent<UIShopItemWeaponController>();
-            shop.PrefabUnitItem = weapon.PrefabUnitItem;
-            var other = Child(shopGo, "UIShopOtherPanel", typeof(RectTransform), typeof(UIShopOtherPanel)).GetComponent<UIShopOtherPanel>();
-            other.PrefabUnitItem = weapon.PrefabUnitItem;
-            shop.shopOtherPanel = other;
-            weapon.shopItemHandle = shop;
-
-            Btn(go, "btnBackEquip", equip.OnClickBackButton);
+            UIEquipPanel panel = MapScene.EquipPanel(ui);
+            MapScene.UpgradePopup(ui);
+            MapScene.Shop(ui);
+            Child(ui, "PlayerPreview", typeof(PlayerUIAnimation));
+            Btn(panel.gameObject, "btnBackEquip", home.BackFromEquipPanel);
             home.equipPanel = panel;
-            go.SetActive(false);
         }
 
         /// <summary>The quest panel with the three daily missions.</summary>
@@ -278,8 +255,6 @@ namespace Host
             popup.animatorPopUp = go.GetComponent<Animator>();
         }
 
-        const string UnitItemPath = "Home/UnitItem";
-
         /// <summary>This scene's entries in the asset table.</summary>
         public static void Assets()
         {
@@ -296,14 +271,6 @@ namespace Host
                 UnityEngine.Object.DestroyImmediate(m.dailyMissionPause.gameObject);
                 m.dailyMissionPause = null;
             });
-            // A weapon or item cell: its count sits on a badge that the cell hides for weapons.
-            AssetTable.Prefabs[UnitItemPath] = () =>
-            {
-                GameObject go = Root("UnitItem", typeof(RectTransform), typeof(UnitItemController), typeof(Button), typeof(Image));
-                var unit = go.GetComponent<UnitItemController>();
-                unit.Number = Child(Child(go, "NumberBG", typeof(RectTransform)), "Number", typeof(RectTransform), typeof(Text)).GetComponent<Text>();
-                return go;
-            };
         }
     }
 }

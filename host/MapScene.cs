@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameSupport;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -172,7 +171,7 @@ namespace Host
         }
 
         /// <summary>The equip screen (hidden until opened) with its three tabs and panels.</summary>
-        static void EquipPanel(GameObject ui)
+        internal static UIEquipPanel EquipPanel(GameObject ui)
         {
             GameObject go = Child(ui, "EquipPanel", typeof(UIEquipPanel));
             var equip = go.GetComponent<UIEquipPanel>();
@@ -190,11 +189,12 @@ namespace Host
             Rest(Child(go, "SkillPanel", typeof(SkillPanel)).GetComponent<SkillPanel>(), null);
             Rest(equip, go);
             go.SetActive(false);
+            return equip;
         }
 
         /// <summary>The damage upgrade popup (shared by the equip screen and the weapon screen): the upgrade
         /// part with its price and button, which the popup hides at the top level, in the sliding panel.</summary>
-        static void UpgradePopup(GameObject ui)
+        internal static void UpgradePopup(GameObject ui)
         {
             GameObject go = Child(ui, "UIUpgradeWeaponPopup", typeof(UIUpgradeWeaponPopup));
             var popup = go.GetComponent<UIUpgradeWeaponPopup>();
@@ -210,7 +210,7 @@ namespace Host
 
         /// <summary>The weapon shop on the object named "UIShopItemWeapon", with the item shop as its
         /// second tab.</summary>
-        static void Shop(GameObject ui)
+        internal static void Shop(GameObject ui)
         {
             GameObject go = Child(ui, "UIShopItemWeapon", typeof(UIShopItemWeaponController));
             var shop = go.GetComponent<UIShopItemWeaponController>();
@@ -304,62 +304,6 @@ namespace Host
             var popup = go.GetComponent<UIMapPopUpHandle>();
             popup.rectPanelPopUp = (RectTransform)go.transform;
             popup.animatorPopUp = go.GetComponent<Animator>();
-        }
-
-        // ---- scene data helpers ----
-
-        static readonly Assembly engine = typeof(GameObject).Assembly;
-
-        /// <summary>Makes the named fields of a component blank objects under parent (the component's own
-        /// object when null), named after the field; an array field gets one per element.</summary>
-        static T Put<T>(T c, GameObject parent, params string[] fields) where T : Component
-        {
-            parent = parent ?? c.gameObject;
-            foreach (string name in fields)
-            {
-                FieldInfo f = c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f.FieldType.IsArray)
-                {
-                    var a = (Array)f.GetValue(c);
-                    for (int i = 0; i < a.Length; i++)
-                        if (a.GetValue(i) as UnityEngine.Object == null) a.SetValue(Blank(f.FieldType.GetElementType(), parent, name + i), i);
-                }
-                else f.SetValue(c, Blank(f.FieldType, parent, name));
-            }
-            return c;
-        }
-
-        /// <summary>Puts every engine-typed serialized field still empty under parent (game classes are
-        /// left to the scene's own component of that type; assets and unsized arrays to the scene data).</summary>
-        static T Rest<T>(T c, GameObject parent) where T : Component
-        {
-            for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
-                    Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-                    if (ft.Assembly != engine || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
-                    object v = f.GetValue(c);
-                    if (f.FieldType.IsArray ? v != null && ((Array)v).Cast<object>().Any(x => x as UnityEngine.Object == null)
-                                            : v as UnityEngine.Object == null)
-                        Put(c, parent, f.Name);
-                }
-            return c;
-        }
-
-        static bool Serialized(FieldInfo f)
-        {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
-        }
-
-        static UnityEngine.Object Blank(Type t, GameObject parent, string name)
-        {
-            GameObject go = Child(parent, name);
-            if (t == typeof(GameObject)) return go;
-            if (t == typeof(RectTransform)) { go.AddComponent<RectTransform>(); return go.transform; }
-            if (t == typeof(Transform)) return go.transform;
-            return go.AddComponent(t);
         }
 
         // ---- prefabs ----

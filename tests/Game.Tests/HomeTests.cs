@@ -158,6 +158,28 @@ namespace Game.Tests
             Clean();
         }
 
+        [Fact] // J18, J20, J24 at Home: the equip screen's upgrade cap, its tabs and its balance
+        public void TheEquipScreenStopsUpgradesAtTenOpensItsTabsAndFollowsTheBalance()
+        {
+            ToHome();
+            GameManager gm = GameManager.Instance;
+            gm.OnSaveGameGold(1000);
+            gm.OnGetPlayerGun(PLAYER_ARMS.BOW).levelDamage = 8;
+            Do("tap btnEquip", "wait 0.1", "call WeaponPanel.OnClickToWeapon BOW", "tap btnUpgradeOn", "wait 1", "tap btnUpgradeDamage", "wait 1");
+            Assert.Equal(9, gm.OnGetPlayerGun(PLAYER_ARMS.BOW).levelDamage);
+            Assert.Null(GameObject.Find("btnUpgradeDamage"));
+            Assert.Equal(1500 - 290, gm.gold);
+
+            Do("key Escape", "tap btnStickmanDeactive");
+            Assert.Equal("等级 : 1", Text("txtLevelHP"));
+            Do("tap btnSkillDeactive", "tap btnSpellRocketDrop");
+            Assert.Equal("4,000", Text("txtPriceUpgrade"));
+            gm.OnSaveGameDiamond(10);
+            Do("call UIEquipPanel.OnShowChangeGold", "tap btnBuy");
+            Assert.All(UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.name == "lbGold"), t => Assert.Equal("2,210", t.text));
+            Clean();
+        }
+
         [Fact] // J25
         public void TheExchangeTradesTenDiamondsForAThousandGold()
         {
