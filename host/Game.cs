@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 namespace Host
@@ -33,6 +34,14 @@ namespace Host
         {
             var go = new GameObject(name, components);
             go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        /// <summary>A button whose click the editor wired to a call.</summary>
+        public static GameObject Btn(GameObject parent, string name, Action click)
+        {
+            GameObject go = Child(parent, name, typeof(RectTransform), typeof(Image), typeof(Button));
+            go.GetComponent<Button>().onClick.AddListener(() => click());
             return go;
         }
 

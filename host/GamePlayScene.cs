@@ -245,9 +245,14 @@ namespace Host
             Prefab(Effects + "effect_blood", () => Spine<MonsterBloodEffect>("effect_blood"));
             Prefab(Effects + "effect_saliva", () =>
             {
+                // The spit lands where the monster spits from: 2.5 to 4 units away (more than deltaX - 0.5,
+                // deltaX = distance, 3 to 4), the markers scaled with the monster's depth (0.7 to 1).
                 GameObject go = Spine<MonsterSalivaEffect>("effect_saliva");
-                Child(go, "localLeft").transform.localPosition = new Vector3(-1.5f, 0, 0);
-                Child(go, "localRight").transform.localPosition = new Vector3(1.5f, 0, 0);
+                var effect = go.GetComponent<MonsterSalivaEffect>();
+                effect.localLeft = Child(go, "localLeft").transform;
+                effect.localLeft.localPosition = new Vector3(-3.75f, 0, 0);
+                effect.localRight = Child(go, "localRight").transform;
+                effect.localRight.localPosition = new Vector3(3.75f, 0, 0);
                 return go;
             });
             Prefab(Effects + "vacxin_item", () => Spine<UIVacxinItemHandle>("vacxin_item"));

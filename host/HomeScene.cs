@@ -61,14 +61,6 @@ namespace Host
             Btn(ui, "btnGiftPack", () => giftPacks.SetActive(true));
         }
 
-        /// <summary>A button whose click the editor wired to a call.</summary>
-        static GameObject Btn(GameObject parent, string name, Action click)
-        {
-            GameObject go = Child(parent, name, typeof(RectTransform), typeof(Image), typeof(Button));
-            go.GetComponent<Button>().onClick.AddListener(() => click());
-            return go;
-        }
-
         /// <summary>A yes/no popup under a backdrop of its own, which opening and closing show and hide.</summary>
         static PopUpController Popup(GameObject parent, string name)
         {
@@ -205,10 +197,10 @@ namespace Host
             return reward;
         }
 
-        /// <summary>The diamond store, built active (its Awake hides it): one row per pack and its "left"
+        /// <summary>The diamond store (Home's and the map's), built active (its Awake hides it): one row per pack and its "left"
         /// variant, and the month card row. A row's buy button is wired to its private handler by name
         /// (GameObject.SendMessage), the only way the editor reaches it.</summary>
-        static UIStoreHandle Store(GameObject ui)
+        internal static UIStoreHandle Store(GameObject ui)
         {
             GameObject go = Child(ui, "UIStore", typeof(RectTransform), typeof(UIStoreHandle));
             foreach (string id in ProductIds.SelectMany(p => new[] { p, p + "left" }))

@@ -31,13 +31,6 @@ namespace Host
             return new Vector3(-7f + index * 14f / (LevelsPerWorld - 1), index % 2 == 0 ? -2.5f : 1f, 0);
         }
 
-        static readonly string[] ProductIds =
-        {
-            "com.solritra.stickman.diamond.smallpack", "com.solritra.stickman.diamond.mediumpack",
-            "com.solritra.stickman.diamond.largepack", "com.solritra.stickman.diamond.xlpack",
-            "com.solritra.stickman.diamond.hugepack", "com.solritra.stickman.diamond.xxlpack",
-        };
-
         public static void Build()
         {
             Root("ResourceMap", typeof(ResourceMapHandle)).GetComponent<ResourceMapHandle>().prefabLevelAchievement =
@@ -76,13 +69,18 @@ namespace Host
             EquipPanel(ui);
             UpgradePopup(ui);
             Shop(ui);
-            UpgradeWeapon(ui);
-            DailyReward(ui);
-            Achievements(ui);
-            Store(ui);
+            UIUpgradeWeaponHandle weapons = UpgradeWeapon(ui);
+            UIDailyRewardHandle daily = DailyReward(ui);
+            UIAchievementHandle achievements = Achievements(ui);
+            HomeScene.Store(ui);
             Child(ui, "UIBuyGold", typeof(UIBuyGoldController));
             PopUp(ui);
             Child(ui, "PlayerPreview", typeof(PlayerUIAnimation));
+
+            // The map's buttons that the editor wires to the panels with no opener of their own.
+            Btn(root, "btnDailyReward", daily.OnShow);
+            Btn(root, "btnUpgradeWeapon", weapons.OnShow);
+            Btn(root, "btnAchievement", achievements.OnShow);
         }
 
         /// <summary>MapHandle with the five worlds, ten level colliders each (inactive until the world is
@@ -226,7 +224,7 @@ namespace Host
 
         /// <summary>The weapon screen: the three equipped slots (with their editor-wired buy-ammo button)
         /// outside the upgrade panel, one row per weapon inside it.</summary>
-        static void UpgradeWeapon(GameObject ui)
+        static UIUpgradeWeaponHandle UpgradeWeapon(GameObject ui)
         {
             GameObject go = Child(ui, "UpgradeWeapon", typeof(UIUpgradeWeaponHandle));
             var handle = go.GetComponent<UIUpgradeWeaponHandle>();
@@ -260,10 +258,11 @@ namespace Host
                 Rest(item, row);
             }
             Rest(handle, handle.objPanelUpgrade);
+            return handle;
         }
 
         /// <summary>The daily reward: its chests, days and buttons in the panel that OnShow opens.</summary>
-        static void DailyReward(GameObject ui)
+        static UIDailyRewardHandle DailyReward(GameObject ui)
         {
             GameObject go = Child(ui, "DailyReward", typeof(UIDailyRewardHandle));
             var daily = go.GetComponent<UIDailyRewardHandle>();
@@ -271,10 +270,11 @@ namespace Host
             daily.rectDailyReward = (RectTransform)panel.transform;
             Rest(daily, panel);
             panel.SetActive(false);
+            return daily;
         }
 
         /// <summary>The achievement list, its rows made from a prefab in the scrolled content.</summary>
-        static void Achievements(GameObject ui)
+        static UIAchievementHandle Achievements(GameObject ui)
         {
             GameObject go = Child(ui, "Achievement", typeof(UIAchievementHandle));
             var list = go.GetComponent<UIAchievementHandle>();
@@ -283,17 +283,7 @@ namespace Host
             list.prefabAchievementItem = Resources.Load<GameObject>(AchievementItemPath);
             Rest(list, panel);
             panel.SetActive(false);
-        }
-
-        /// <summary>The diamond store, built active (its Awake hides it), one row per pack.</summary>
-        static void Store(GameObject ui)
-        {
-            GameObject go = Child(ui, "UIStore", typeof(UIStoreHandle));
-            foreach (string id in ProductIds.SelectMany(p => new[] { p, p + "left" }))
-                Child(go, "IAPItem_" + id.Substring(id.LastIndexOf('.') + 1), typeof(IAPItemController)).GetComponent<IAPItemController>().idProduct = id;
-            var special = Child(go, "IAPItem_special", typeof(IAPHOTItemController)).GetComponent<IAPHOTItemController>();
-            special.idProduct = "com.solritra.stickman.special";
-            go.GetComponent<UIStoreHandle>().specialItem = special;
+            return list;
         }
 
         /// <summary>The OK popup: its panel is its own object (UIMapPopUpHandle.Awake hides the object and

@@ -121,7 +121,7 @@ namespace Game.Tests
         public void WeaponScreenUnequipsAGunAndRedrawsItsSlots()
         {
             ToMap();
-            Do("call UIUpgradeWeaponHandle.OnShow", "wait 1");
+            Do("tap btnUpgradeWeapon", "wait 1");
             Assert.Equal("30", Text("WeaponEquip2/rectBulletQuantityBG/txtCurrentQuantity"));
             Do("tap BOW", "tap objPanelUpgrade/btnUnEquip");
 
@@ -186,7 +186,7 @@ namespace Game.Tests
         public void AWeaponSlotBuysOnePackWhileItFits()
         {
             ToMap(gm => { Gold(gm, 1000); gm.OnGetPlayerGun(PLAYER_ARMS.BOW).numberBullet = 5; });
-            Do("call UIUpgradeWeaponHandle.OnShow", "wait 1", "tap WeaponEquip2/rectBulletQuantityBG/btnBuyAmmo", "wait 2");
+            Do("tap btnUpgradeWeapon", "wait 1", "tap WeaponEquip2/rectBulletQuantityBG/btnBuyAmmo", "wait 2");
             Assert.Equal(25, GameManager.Instance.OnGetPlayerGun(PLAYER_ARMS.BOW).numberBullet);
             Assert.Equal(980, GameManager.Instance.gold);
             Assert.Equal("25", Text("WeaponEquip2/rectBulletQuantityBG/txtCurrentQuantity"));
@@ -263,7 +263,7 @@ namespace Game.Tests
         public void AnUnlockedAchievementPaysItsGoldOnce()
         {
             ToMap(gm => SocialManager.Instance.OnIncrementAchievement(AchievementID.KILL_USING_SWORD, 5, null));
-            Do("call UIAchievementHandle.OnShow", "wait 1");
+            Do("tap btnAchievement", "wait 1");
             Assert.Equal("5/5", Text("刀锋战士/txtProgressValue"));
             Do("tap 刀锋战士/btnClaim");
             Assert.Equal(2000, GameManager.Instance.gold);
@@ -277,7 +277,7 @@ namespace Game.Tests
         public void DailyRewardOpensAChestAndAVideoOpensASecond()
         {
             ToMap();
-            Do("call UIDailyRewardHandle.OnShow", "wait 2", "tap buttonBoxGraphics1", "wait 2");
+            Do("tap btnDailyReward", "wait 2", "tap buttonBoxGraphics1", "wait 2");
             int[] first = Reward(1);
             Do("tap btnExtra", "wait 1", "tap buttonBoxGraphics0", "wait 2");
             int[] second = Reward(0);
