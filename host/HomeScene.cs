@@ -58,7 +58,6 @@ namespace Host
             var moreGame = Child(ui, "btnMoreGame", typeof(RectTransform), typeof(BtnMoreGameController)).GetComponent<BtnMoreGameController>();
             moreGame.rewardPanel = giftPacks;
             moreGame.btnMoreGame = moreGame.gameObject.AddComponent<EventTrigger>();
-            Btn(ui, "btnGiftPack", () => giftPacks.SetActive(true));
         }
 
         /// <summary>A yes/no popup under a backdrop of its own, which opening and closing show and hide.</summary>

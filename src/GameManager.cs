@@ -196,9 +196,8 @@ public class GameManager : MonoBehaviour {
             }
 
             // Resumes the count at the start of the saved tier. For example, a saved "2" sets
-            // elapsedTime to 300 and remainTime to 600 - 300 = 300. A saved tier of 6 or more
-            // matches no case, so no ticking starts and StartCountOnlineReward hides the reward
-            // instead.
+            // elapsedTime to 300 and remainTime to 600 - 300 = 300. After the last tier (a saved 6)
+            // no ticking starts and StartCountOnlineReward hides the reward until the next day.
             switch (saveData[1])
             {
                 case "0":
@@ -236,6 +235,10 @@ public class GameManager : MonoBehaviour {
                     remainTime = timeLevel6 - elapsedTime;
                     levelOnlineReward = 5;
                     InvokeRepeating("tickTime", 0f, 1f);
+                    break;
+                default:
+                    levelOnlineReward = 6;
+                    StartCountOnlineReward();
                     break;
             }
         }

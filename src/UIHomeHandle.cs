@@ -41,6 +41,7 @@ public class UIHomeHandle : MonoBehaviour
     public GameObject btnOnlineReward;
     public GameObject btnWatchVideo;
     public GameObject btnFirstPurchase;
+    public BtnMoreGameController btnMoreGame;
     /// <summary>Badge shown while an unlocked achievement's gold is unclaimed.</summary>
     public GameObject objAchievementNoti;
 
@@ -64,6 +65,7 @@ public class UIHomeHandle : MonoBehaviour
     {
         canBack = true;
         GameSupportUI.OnInitButton(btnPlay, OnClickPlay, "click_button");
+        btnMoreGame.RegistHandler();
 
         OnUpdateGold();
         OnUpdateDiamond();
@@ -129,6 +131,9 @@ public class UIHomeHandle : MonoBehaviour
                         break;
                     case HOME_PANEL_UI.ChangeGold:
                         UIBuyGoldController.Instance.OnHide();
+                        break;
+                    case HOME_PANEL_UI.IAP:
+                        UIStoreHandle.Instance.OnHide();
                         break;
                     case HOME_PANEL_UI.POPUP_NOT_ENOUGH_MONEY:
                         UIMapPopUpHandle.Instance.OnAnimationHideFinish();

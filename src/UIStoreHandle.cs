@@ -5,8 +5,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Diamond store (the in-app packs), in the home and map scenes. It registers in Awake and hides
-/// itself, so callers can test Instance != null while it is closed. On the map, OnShow pushes IAP
-/// onto the back-key stack and OnHide pops it; the callers set mapPanel to STORE themselves.
+/// itself, so callers can test Instance != null while it is closed. OnShow pushes IAP onto the
+/// scene's back-key stack and OnHide pops it; on the map the callers set mapPanel to STORE themselves.
 /// </summary>
 public class UIStoreHandle : MonoBehaviour
 {
@@ -74,6 +74,10 @@ public class UIStoreHandle : MonoBehaviour
         {
             UIMapHandle.Instance.currentUI.Push(MAP_PANEL_UI.IAP);
         }
+        if (UIHomeHandle.Instance != null)
+        {
+            UIHomeHandle.Instance.currentUI.Push(HOME_PANEL_UI.IAP);
+        }
     }
 
     /// <summary>
@@ -86,6 +90,10 @@ public class UIStoreHandle : MonoBehaviour
             return;
 
         gameObject.SetActive(false);
+        if (UIHomeHandle.Instance != null && UIHomeHandle.Instance.currentUI.Count > 0 && UIHomeHandle.Instance.currentUI.Peek() == HOME_PANEL_UI.IAP)
+        {
+            UIHomeHandle.Instance.currentUI.Pop();
+        }
         if (UIMapHandle.Instance != null)
         {
             UIMapHandle map = UIMapHandle.Instance;

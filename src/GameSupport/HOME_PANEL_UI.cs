@@ -4,6 +4,6 @@ namespace GameSupport {
     /// </summary>
     public enum HOME_PANEL_UI
     {
-        NONE, Checkin, LookCheckinPopup, OnlineReward, Equip, Upgrade, ChangeGold, POPUP_NOT_ENOUGH_MONEY
+        NONE, Checkin, LookCheckinPopup, OnlineReward, Equip, Upgrade, ChangeGold, POPUP_NOT_ENOUGH_MONEY, IAP
     }
 }

@@ -234,7 +234,7 @@ namespace Game.Tests
         {
             ToHome();
             Wealth before = Wealth.Now();
-            Do("tap btnGiftPack", "wait 0.1", "tap denmandPanelBtn", "tap PlayPanelBtn", "tap luxuryPanelBtn", "tap closeBtn");
+            Do("tap btnMoreGame", "wait 0.1", "tap denmandPanelBtn", "tap PlayPanelBtn", "tap luxuryPanelBtn", "tap closeBtn");
 
             Assert.Equal(new[] { ("特价礼包", 600), ("畅玩礼包", 600), ("豪华礼包", 1800) },
                 Billing.Calls.Select(p => (p.Product, p.PriceInFen)));
@@ -311,6 +311,9 @@ namespace Game.Tests
             Assert.Equal(20, gm.diamond);
             Assert.Equal(2, gm.OnGetPlayerItemQuantity(ITEM_TYPE.IRON));
             Assert.True(gm.HideOnlineReward);
+            Assert.Null(GameObject.Find("btnOnlineReward"));
+
+            Restart();                                         // the same day: still hidden
             Assert.Null(GameObject.Find("btnOnlineReward"));
             Clean();
         }
@@ -415,6 +418,9 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("UIMapPopUp"));
             Assert.NotNull(GameObject.Find(opened));
             Assert.DoesNotContain(HOME_PANEL_UI.POPUP_NOT_ENOUGH_MONEY, UIHomeHandle.Instance.currentUI);
+            Do("key Escape");                                  // the back key closes what opened first
+            Assert.Null(GameObject.Find(opened));
+            Assert.NotNull(GameObject.Find("LuckyWheel"));
             Clean();
         }
 
