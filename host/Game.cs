@@ -73,7 +73,7 @@ namespace Host
             for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Serialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
+                    if (!SceneData.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true)) continue;
                     Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
                     if (ft.Assembly != engine || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))) continue;
                     object v = f.GetValue(c);
@@ -82,12 +82,6 @@ namespace Host
                         Put(c, parent, f.Name);
                 }
             return c;
-        }
-
-        static bool Serialized(FieldInfo f)
-        {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
-            return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
         static UnityEngine.Object Blank(Type t, GameObject parent, string name)

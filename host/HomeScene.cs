@@ -236,9 +236,9 @@ namespace Host
             return go;
         }
 
-        /// <summary>The OK popup: its panel is its own object (Awake hides the object, OnShow shows the
-        /// panel), with the Animator whose hide clip calls UIAnimator.</summary>
-        static void PopUp(GameObject ui)
+        /// <summary>The OK popup (Home's and the map's): its panel is its own object (Awake hides the object,
+        /// OnShow shows the panel), with the Animator whose hide clip calls UIAnimator.</summary>
+        internal static void PopUp(GameObject ui)
         {
             GameObject go = Child(ui, "UIMapPopUp", typeof(RectTransform), typeof(UIMapPopUpHandle), typeof(Animator), typeof(UIAnimator));
             var popup = go.GetComponent<UIMapPopUpHandle>();

@@ -74,7 +74,7 @@ namespace Host
             UIAchievementHandle achievements = Achievements(ui);
             HomeScene.Store(ui);
             Child(ui, "UIBuyGold", typeof(UIBuyGoldController));
-            PopUp(ui);
+            HomeScene.PopUp(ui);
             Child(ui, "PlayerPreview", typeof(PlayerUIAnimation));
 
             // The map's buttons that the editor wires to the panels with no opener of their own.
@@ -284,16 +284,6 @@ namespace Host
             Rest(list, panel);
             panel.SetActive(false);
             return list;
-        }
-
-        /// <summary>The OK popup: its panel is its own object (UIMapPopUpHandle.Awake hides the object and
-        /// OnShow shows the panel), with the Animator whose hide clip calls UIAnimator.</summary>
-        static void PopUp(GameObject ui)
-        {
-            GameObject go = Child(ui, "UIMapPopUp", typeof(RectTransform), typeof(UIMapPopUpHandle), typeof(Animator), typeof(UIAnimator));
-            var popup = go.GetComponent<UIMapPopUpHandle>();
-            popup.rectPanelPopUp = (RectTransform)go.transform;
-            popup.animatorPopUp = go.GetComponent<Animator>();
         }
 
         // ---- prefabs ----

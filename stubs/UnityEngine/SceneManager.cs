@@ -86,7 +86,7 @@ namespace UnityEngine
         public static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int>();
         static readonly Assembly engine = typeof(Object).Assembly;
 
-        internal static bool IsSerialized(FieldInfo f)
+        public static bool IsSerialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
