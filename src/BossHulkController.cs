@@ -775,7 +775,7 @@ public class BossHulkController : BossHandle
             {
                 skeleton.FlipX = false;
                 bossState = GameSupport.BOSS_STATE.WALK_RIGHT;
-                onPlayAnimation("income", true, false);
+                onPlayAnimation("income", false, false);
             }
         }
 
