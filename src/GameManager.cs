@@ -170,14 +170,15 @@ public class GameManager : MonoBehaviour {
             Destroy(gameObject);
         }
 
-        // The pref stores "date-tier", for example a date string, then "-", then "3". Only the
-        // first two parts after splitting on '-' are read, so the stored date must contain no '-'
-        // of its own for saveData[1] to be the tier.
+        // The pref stores "date-tier", for example a date string, then "-", then "3". It is split
+        // at the last '-', so the stored date may contain '-' of its own and saveData[1] is the
+        // tier.
         string date = GameSupportUI.OnGetStringPlayerPrefs("DateTimeGetOnlineReward");
         ForceGetOnlineReward = false;
         if (date != string.Empty)
         {
-            string[] saveData = date.Split('-');
+            int separatorIndex = date.LastIndexOf('-');
+            string[] saveData = new string[] { date.Substring(0, separatorIndex), date.Substring(separatorIndex + 1) };
             DateTime now = DateTime.Today.Date;
             Debug.Log(now.ToString());
             DateTime timeDate = Convert.ToDateTime(saveData[0]);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GameSupport;
@@ -316,6 +317,20 @@ namespace Game.Tests
             Restart();                                         // the same day: still hidden
             Assert.Null(GameObject.Find("btnOnlineReward"));
             Clean();
+        }
+
+        [Fact]
+        public void TheSavedTierIsResumedWhereDatesAreWrittenWithDashes()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("nl-NL");   // 13-12-2026 17:18:46
+            try
+            {
+                ToHome(before: () => GameSupportUI.OnSetStringPlayerPrefs("DateTimeGetOnlineReward", DateTime.Now.ToString() + "-4"));
+                Assert.Equal(4, GameManager.Instance.LevelOnlineReward);
+                Clean();
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]
