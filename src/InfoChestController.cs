@@ -114,7 +114,7 @@ public class InfoChestController : MonoBehaviour
             ChestOn.SetActive(false);
             ChestOff.SetActive(true);
 
-            ChestOff.transform.localPosition = new Vector3(ChestOff.transform.position.x, 0);
+            ChestOff.transform.localPosition = new Vector3(ChestOff.transform.localPosition.x, 0);
         }
 
         this.txtChestStar.text = model.Star.ToString();
