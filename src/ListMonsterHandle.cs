@@ -280,12 +280,16 @@ public class ListMonsterHandle : MonoBehaviour
         {
             case GameSupport.LEVEL_TYPE.COUNT_TIME:
                 countMonster--;
+                if (countMonster < 0)
+                    countMonster = 0;
                 // Auto deaths still free a spawn slot but do not count toward the kill target.
                 if (isAutoDead == false)
                     monsterDead++;
                 break;
             case GameSupport.LEVEL_TYPE.DEFENSE:
                 countMonster--;
+                if (countMonster < 0)
+                    countMonster = 0;
                 if (isAutoDead == false)
                     monsterDead++;
                 break;
@@ -352,8 +356,7 @@ public class ListMonsterHandle : MonoBehaviour
 
     public void OnRootAllMonster()
     {
-        // Spawning stays off after OnUnRootAllMonster. Only setting canSpawnMonster again, for
-        // example in OnRestartGame, turns it back on.
+        // Spawning stays off until OnUnRootAllMonster or OnRestartGame turns it back on.
         canSpawnMonster = false;
         foreach (List<MonsterHandle> item in ListMonster.Values)
         {
@@ -367,6 +370,7 @@ public class ListMonsterHandle : MonoBehaviour
 
     public void OnUnRootAllMonster()
     {
+        canSpawnMonster = true;
         foreach (List<MonsterHandle> item in ListMonster.Values)
         {
             for (int i = 0; i < item.Count; i++)
