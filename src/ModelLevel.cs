@@ -147,19 +147,17 @@ public class ModelLevel
 	}
 
 	/// <summary>
-	/// The array is sized for exactly one boss in the list. Non-boss entries fill it in order.
+	/// The array holds every non-boss entry of the list, in order.
 	/// </summary>
 	public ModelMonster[] OnGetArrayModelMonster(){
-		ModelMonster[] arr = new ModelMonster[ListMonsterName.Count - 1];
-		int index = 0;
+		List<ModelMonster> arr = new List<ModelMonster>();
 		for (int i = 0; i < ListMonsterName.Count; i++) {
 			if(!GameSupport.MonsterID.CheckIsBoss(ListMonsterName[i]))
 			{
-				arr[index] = DataManager.OnGetModelMonster(ListMonsterName[i],true);
-				index ++;
+				arr.Add(DataManager.OnGetModelMonster(ListMonsterName[i],true));
 			}
 		}
-		return arr;
+		return arr.ToArray();
 	}
 
 	public int OnGetMonsterNumber()
