@@ -25,7 +25,7 @@ public class MonsterBloodEffect : MonoBehaviour
 	public void OnSetData(Vector3 startPos,int orderInLayer)
 	{
 		this.transform.position = startPos;
-		this.meshRenderer.sortingOrder = 10;
+		this.meshRenderer.sortingOrder = orderInLayer;
 		this.gameObject.SetActive (true);
 	}
 	/// <summary>
