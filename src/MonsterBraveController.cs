@@ -4,6 +4,7 @@ using Spine;
 using Spine.Unity;
 using UnityEngine;
 using AnimationState = Spine.AnimationState;
+using Event = Spine.Event;
 
 /// <summary>
 /// Charging monster that appears with "income", walks toward its target and ends with a single
