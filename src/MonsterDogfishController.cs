@@ -433,7 +433,7 @@ public class MonsterDogfishController : MonsterHandle
 		} else if (monsterState == GameSupport.MONSTER_STATE.APPEAR_RIGHT) {
 			skeleton.FlipX = false;
 			monsterState = GameSupport.MONSTER_STATE.WALK_RIGHT;
-			onPlayAnimation ("run", true, true);
+			onPlayAnimation ("run", false, true);
 		}
 		onEnableCollider ();
 		yield break;
