@@ -15,7 +15,7 @@ public class MovePlayer : MonoBehaviour
     private float heightPositonY;
     private const int MAX_RENDER = 1000;
 
-    private bool lockMove;
+    private bool lockMove = true;
     public bool isMinOrMax => transform.position.y <= minVertical || transform.position.y >= maxVertical;
 
     /// <summary>
