@@ -53,7 +53,7 @@ public class NetworkManager : MonoBehaviour
             {
                 //call back time out
                 request.TimeOut();
-                break;
+                yield break;
             }
 
             yield return null;
@@ -102,12 +102,16 @@ public class NetworkManager : MonoBehaviour
             yield return null;
         }
 
-        yield return www;
+        if (www.isDone)
+        {
+            yield return www;
+        }
 
         if (!www.isDone)
         {
             //call back time out
             request.TimeOut();
+            currentAPIServerRequest = null;
         }
         else
         {
