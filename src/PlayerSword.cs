@@ -182,6 +182,7 @@ public class PlayerSword : MonoBehaviour
 				}
 			}
 			// Any hit list, even one with no damage dealt, ends the swing at once.
+			degree = 0;
 			gameObject.SetActive(false);
 		}
 	}
