@@ -46,17 +46,18 @@ public class UIMapPopUpHandle : MonoBehaviour {
     }
 
     /// <summary>
-    /// Meant to be called at the end of the hide animation; the callback is cleared after running
+    /// Meant to be called at the end of the hide animation; the callback is cleared before running
     /// so it fires only once.
     /// </summary>
     public void OnAnimationHideFinish()
     {
-        if (actionkButtonOK != null)
-        {
-            actionkButtonOK();
-            actionkButtonOK = null;
-        }
+        Action act = actionkButtonOK;
+        actionkButtonOK = null;
         rectPanelPopUp.gameObject.SetActive(false);
+        if (act != null)
+        {
+            act();
+        }
 
     }
 }
