@@ -89,6 +89,7 @@ public class UIUpgradeWeaponPopup : MonoBehaviour
         this.rectPanelUpgrade.anchoredPosition = startPanelPos;
         this.rectPanelUpgrade.gameObject.SetActive(true);
         onLockButtons();
+        btnClose.enabled = true;
 
         onSetData(arm);
         rectPanelUpgrade.DOAnchorPos(endPanelPos, timeTween).OnComplete(() =>
@@ -121,6 +122,7 @@ public class UIUpgradeWeaponPopup : MonoBehaviour
             UIMapHandle.Instance.OnBlockBackHard(0.6f);
 
         onLockButtons();
+        btnClose.enabled = false;
 
         rectPanelUpgrade.DOAnchorPos(startPanelPos, timeTween).OnComplete(() =>
         {

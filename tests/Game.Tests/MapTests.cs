@@ -163,6 +163,9 @@ namespace Game.Tests
             Assert.Equal(790, GameManager.Instance.gold);
             Assert.Equal("(lv2)", Text("txtLevelDamage"));
             Assert.Equal("220", Text("txtGoldUpgradeDamage"));   // 200 + 10 × (level + 1)
+            MAP_PANEL_UI under = UIMapHandle.Instance.currentUI.Skip(1).First();
+            Do("tap rectPanelUpgrade/btnClose", "tap rectPanelUpgrade/btnClose", "wait 1");   // a second tap while it slides out
+            Assert.Equal(under, UIMapHandle.Instance.currentUI.Peek());
             Clean();
         }
 
