@@ -34,13 +34,18 @@ public class VirtualJoyStick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
 
     /// <summary>
     /// The cosine of the angle to the x axis equals inputVector.x / |inputVector| whenever the
-    /// vector is non-zero. Example: (0.6, 0.8) gives 0.6. A zero vector gives an angle of 0 and so
-    /// returns 1.
+    /// vector is non-zero. Example: (0.6, 0.8) gives 0.6. A zero vector returns 0.
     /// </summary>
     public float MoveX
     {
         get
         {
+            if (inputVector == Vector3.zero)
+            {
+                xMove = 0f;
+                return xMove;
+            }
+
             float angle = Vector3.Angle(inputVector, Vector3.right);
 
             xMove = Mathf.Cos(angle * Mathf.PI / 180f);
@@ -53,6 +58,12 @@ public class VirtualJoyStick : MonoBehaviour, IDragHandler, IPointerUpHandler, I
     {
         get
         {
+            if (inputVector == Vector3.zero)
+            {
+                yMove = 0f;
+                return yMove;
+            }
+
             float angle = Vector3.Angle(inputVector, Vector3.up);
 
             yMove = Mathf.Cos(angle * Mathf.PI / 180f);
