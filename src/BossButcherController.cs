@@ -576,7 +576,7 @@ public class BossButcherController : BossHandle
 		{
 			skeleton.FlipX = false;
 			bossState = GameSupport.BOSS_STATE.WALK_RIGHT;
-			onPlayAnimation("run", flip: true);
+			onPlayAnimation("run", flip: false);
 		}
 		onEnableCollider();
 		findTarget = true;

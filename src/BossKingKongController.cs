@@ -641,7 +641,7 @@ public class BossKingKongController : BossHandle
         {
             skeleton.FlipX = false;
             bossState = GameSupport.BOSS_STATE.APPEAR_RIGHT;
-            onPlayAnimation("income", true, true);
+            onPlayAnimation("income", false, true);
         }
         onEnableCollider();
     }

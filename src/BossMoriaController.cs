@@ -704,7 +704,7 @@ public class BossMoriaController : BossHandle
         {
             this.skeleton.FlipX = false;
             this.bossState = GameSupport.BOSS_STATE.WALK_RIGHT;
-            this.onPlayAnimation("run", true, true);
+            this.onPlayAnimation("run", false, true);
         }
         this.onEnableCollider();
         this.findTarget = true;

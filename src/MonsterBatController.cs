@@ -533,7 +533,7 @@ public class MonsterBatController: MonsterHandle
 		{
 			this.skeleton.FlipX = false;
 			this.monsterState = GameSupport.MONSTER_STATE.WALK_RIGHT;
-			this.onPlayAnimation ("run", true, true);
+			this.onPlayAnimation ("run", false, true);
 		}
 		this.onEnableCollider ();
 	}
