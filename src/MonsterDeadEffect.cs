@@ -39,8 +39,7 @@ public class MonsterDeadEffect : MonoBehaviour
     public void OnSetData(Vector3 startPos, int orderInLayer)
     {
         transform.position = startPos;
-        // The orderInLayer argument is ignored, and the sorting order is always 10.
-        meshRenderer.sortingOrder = 10;
+        meshRenderer.sortingOrder = orderInLayer;
         gameObject.SetActive(true);
     }
 
