@@ -436,6 +436,7 @@ public class UILevelHandle : MonoBehaviour
         // only when the animation completes.
         modelLevel = null;
         GameManager.Instance.OnResetLevel();
+        onLockButtons();
         rectLevelBG.DOAnchorPos(endLeftPanelLevel, timeTween).OnComplete(() =>
         {
             rectLevelBG.anchoredPosition = startRightPanelLevel;

@@ -416,7 +416,7 @@ namespace Game.Tests
         public void TheLevelPanelsCloseButtonClearsTheChosenLevel()
         {
             ToMap();
-            Do("tap Map1Level1", "wait 2", "tap rectLevelBG/btnClose", "wait 1");
+            Do("tap Map1Level1", "wait 2", "tap rectLevelBG/btnClose", "tap rectLevelBG/btnClose", "wait 1");   // a second tap while it slides out
             Assert.Null(GameManager.Instance.modelLevel);
             Assert.Null(GameObject.Find("rectPanelLevel"));
             Assert.Equal(MAP_PANEL_UI.MAP, UIMapHandle.Instance.currentUI.Peek());
