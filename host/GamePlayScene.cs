@@ -7,7 +7,7 @@ using static Host.Build;
 
 namespace Host
 {
-    /// <summary>The objects of the scene, with their real components (jobs.md §1.2): the camera, the
+    /// <summary>The objects of the scene, with their real components: the camera, the
     /// player (a child of GamePlayResources, as the hook returns it there), the monster list, the
     /// bullet, lightning, effect and energy-container managers, and the HUD with its popups. Monsters
     /// and bosses come from the asset table by their Resources paths; bullets, effects and pickups are

@@ -7,7 +7,7 @@ using static Host.Build;
 
 namespace Host
 {
-    /// <summary>The objects of the scene, with their real components (jobs.md §1.2): the home screen
+    /// <summary>The objects of the scene, with their real components: the home screen
     /// (UIHomeHandle, the first root, so it wakes first) with its buttons, and the panels it opens, each
     /// built inactive: lucky wheel, equipment (as on the map), quests, check-in (with the bonus viewer), online reward,
     /// month card, gift packs, help pages. The store and the gold exchange are built active (their Awake

@@ -8,7 +8,7 @@ using static Host.Build;
 
 namespace Host
 {
-    /// <summary>The objects of the scene, with their real components (jobs.md §1.2): the map camera, the
+    /// <summary>The objects of the scene, with their real components: the map camera, the
     /// map screen (UIMapHandle and UILevelHandle on one object, MapHandle in a child with the five worlds
     /// and their level colliders), the star chests, the level panel, the equip screen, the weapon shop,
     /// the weapon upgrade screen, the daily reward, the achievements, the store, the gold exchange, the

@@ -3,7 +3,7 @@ using static Host.Build;
 
 namespace Host
 {
-    /// <summary>The scene table: which objects, with which components, each scene holds (jobs.md §1).</summary>
+    /// <summary>The scene table: which objects, with which components, each scene holds.</summary>
     public static class SceneTable
     {
         public static void Install()

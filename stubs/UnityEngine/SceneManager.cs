@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.SceneManagement and for the scene data that Unity deserializes: a scene
 // is built from the host's scene table; each serialized reference field that the scene leaves
-// null gets a blank object, as DESIGN.md describes.
+// null gets a blank object.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -17,8 +17,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The parts of the game that the other jobs' tests do not reach, or that nothing creates
-    /// (jobs J17, J53, J56-J58): each is built as a scene would build it and run frame by frame.</summary>
+    /// <summary>The parts of the game that the other jobs' tests do not reach, or that nothing creates:
+    /// each is built as a scene would build it and run frame by frame.</summary>
     public class ComponentTests
     {
         /// <summary>Builds a scene of the given objects as the game's scenes are built: blank-filled, then woken.</summary>
@@ -47,7 +47,7 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, "expected " + expected + ", got " + actual);
         }
 
-        // ---- J17: cross-promotion tiles ----
+        // ---- cross-promotion tiles ----
 
         /// <summary>Serves PNG headers of the size in the path (/W/H.png) on a free loopback port; 404 otherwise.</summary>
         sealed class ImageServer : IDisposable
@@ -184,7 +184,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- J53: FPS counter ----
+        // ---- FPS counter ----
 
         [Fact]
         public void FpsDisplayShowsTheMeanFrameRateColouredBySpeed()
@@ -206,7 +206,7 @@ namespace Game.Tests
             finally { Application.targetFrameRate = rate; }
         }
 
-        // ---- J58: UI helper components ----
+        // ---- UI helper components ----
 
         [Fact]
         public void RotateIconTurnsInStepsUntilDisabled()
@@ -357,7 +357,7 @@ namespace Game.Tests
             Assert.Equal("Stop coin", AudioSource.Played.Last());
         }
 
-        // ---- J57: developer leftovers ----
+        // ---- developer leftovers ----
 
         [Fact]
         public void DeveloperLeftoversDoWhatTheySay()
@@ -389,7 +389,7 @@ namespace Game.Tests
             Assert.Equal("win_3star", testSpine.skeletonGraphicsGameWin.AnimationState.GetCurrent(0).Animation.Name);
         }
 
-        // ---- J56: JSON samples and test models ----
+        // ---- JSON samples and test models ----
 
         [Fact]
         public void JsonSamplesRoundTripTheirModel()

@@ -13,11 +13,11 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    /// <summary>The play jobs of 4.GamePlay (jobs.md §2 F): a level is chosen through the game's own calls,
+    /// <summary>The play jobs of 4.GamePlay: a level is chosen through the game's own calls,
     /// the scene loads, and the test plays it with the joystick, the HUD's buttons and the pause menu.</summary>
     public class GamePlayTests
     {
-        // ---- J35: a level of each type until it is won or lost ----
+        // ---- a level of each type until it is won or lost ----
 
         [Fact]
         public void KillMonsterLevelIsWonWhenEnoughTargetsAreKilled()
@@ -86,7 +86,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        /// <summary>J35 KILL_BOSS and J43: the Butcher dies, the win screen shows the stars, the gold and (for
+        /// <summary>KILL_BOSS and the win screen: the Butcher dies, the win screen shows the stars, the gold and (for
         /// 3 stars) the boss's item prize, and the progress is saved.</summary>
         [Fact]
         public void KillBossLevelIsWonAndTheWinScreenPaysAndSaves()
@@ -126,7 +126,7 @@ namespace Game.Tests
             Assert.Equal(goldBefore + picked + 150 + 150 * rank + prize, GameManager.Instance.gold);
         }
 
-        // ---- J44: game over ----
+        // ---- game over ----
 
         [Fact]
         public void TheHeroDiesAndTheGameOverPopupOffersAReplay()
@@ -148,7 +148,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J36: joystick, attack buttons, weapon switch, ammo ----
+        // ---- joystick, attack buttons, weapon switch, ammo ----
 
         [Fact]
         public void JoystickMovesTheHeroAndTheButtonsFireSwitchAndSpendAmmo()
@@ -179,7 +179,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J37: each weapon's damage on monsters and bosses ----
+        // ---- each weapon's damage on monsters and bosses ----
 
         [Fact]
         public void WeaponsDealTheirDamageToMonstersAndBosses()
@@ -210,7 +210,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J38: items ----
+        // ---- items ----
 
         [Fact]
         public void ItemsHealArmourAndRefillAmmo()
@@ -243,7 +243,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J39: spells ----
+        // ---- spells ----
 
         [Fact]
         public void SpellsFlashTheHeroAndRainRocketsOnMonsters()
@@ -268,7 +268,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J40: monster kinds, hats, drops ----
+        // ---- monster kinds, hats, drops ----
 
         [Fact]
         public void MonstersWearHatsAndDropGold()
@@ -301,7 +301,7 @@ namespace Game.Tests
             NoExceptions();
         }
 
-        // ---- J41: the four bosses ----
+        // ---- the four bosses ----
 
         [Fact]
         public void TheButcherHooksTheHeroAndLetsGo()
@@ -374,7 +374,7 @@ namespace Game.Tests
             Assert.True(before > 100);
         }
 
-        // ---- J45, J48: pause menu ----
+        // ---- pause menu ----
 
         [Fact]
         public void PauseMenuFreezesPlayAndKeepsTheSettings()
@@ -425,7 +425,7 @@ namespace Game.Tests
             Assert.Equal(1, Time.timeScale);
         }
 
-        // ---- J46: combo, multi-kill and wave banners ----
+        // ---- combo, multi-kill and wave banners ----
 
         [Fact]
         public void ComboKillsShowTheirBannerAndPayMoreAndWaveTwoShowsItsBanner()
@@ -456,7 +456,7 @@ namespace Game.Tests
             switch (monster) { case "TK1": return 2; case "ND1": case "NK1": case "NB1": return 3; default: return 8; }
         }
 
-        // ---- J49: tracking posts ----
+        // ---- tracking posts ----
 
         [Fact]
         public void WinLossAndPurchaseArePostedToTheTrackingServer()

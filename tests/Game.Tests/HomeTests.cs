@@ -13,7 +13,7 @@ using Billing = ChannelSDK.Billing;
 
 namespace Game.Tests
 {
-    /// <summary>The jobs of the home screen, 2.Home (jobs.md §2 B, D, G): Home is reached as a returning
+    /// <summary>The jobs of the home screen, 2.Home: Home is reached as a returning
     /// player reaches it (the story already seen, so loading goes to Home), and used through its taps, the
     /// back key and the public methods its buttons call; the tests assert what the game computed and saved.
     /// Long waits (the online reward's minutes) run the clock fast: one game second a frame.</summary>
@@ -21,7 +21,7 @@ namespace Game.Tests
     {
         // ---- one test a job ----
 
-        [Fact] // J5
+        [Fact]
         public void HelpPagesTurnAndOkOnlyClosesThemAtHome()
         {
             ToHome();
@@ -37,7 +37,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J6
+        [Fact]
         public void BalancesFollowEveryChangeOnTheOpenScreens()
         {
             ToHome();
@@ -51,7 +51,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J7
+        [Fact]
         public void OnlineRewardAfterAMinuteGivesItsGoldAfterTheVideo()
         {
             ToHome();
@@ -74,7 +74,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J8
+        [Fact]
         public void TheFirstVisitChecksInDayOneAndGrantsItsGift()
         {
             ToHome(closeCheckin: false);
@@ -94,7 +94,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J9 (and the back key over two panels)
+        [Fact] // the bonus viewer, and the back key over two panels
         public void TheBonusViewerShowsProgressAndTheBackKeyClosesItFirst()
         {
             ToHome(closeCheckin: false);
@@ -113,7 +113,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J10
+        [Fact]
         public void ClaimingAFinishedMissionPaysItsGoldOnce()
         {
             ToHome();
@@ -137,7 +137,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J12
+        [Fact]
         public void AFreeSpinStopsOnItsPrizeAndGrantsIt()
         {
             ToHome();
@@ -159,7 +159,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J18, J20, J24 at Home: the equip screen's upgrade cap, its tabs and its balance
+        [Fact] // the equip screen's upgrade cap, its tabs and its balance
         public void TheEquipScreenStopsUpgradesAtTenOpensItsTabsAndFollowsTheBalance()
         {
             ToHome();
@@ -181,7 +181,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J25
+        [Fact]
         public void TheExchangeTradesTenDiamondsForAThousandGold()
         {
             ToHome();
@@ -197,7 +197,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J26
+        [Fact]
         public void ADiamondPackIsAskedForAndGrantsNothingUnpaid()
         {
             ToHome();
@@ -212,7 +212,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J27
+        [Fact]
         public void MonthAndVipCardsAreAskedForAndStayUnboughtUnpaid()
         {
             ToHome();
@@ -230,7 +230,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J28
+        [Fact]
         public void GiftPacksAreAskedForAndGrantNothingUnpaid()
         {
             ToHome();
@@ -247,7 +247,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J29
+        [Fact]
         public void TheFirstPurchaseOfferStaysAfterAnUnpaidPayment()
         {
             ToHome();
@@ -260,7 +260,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J30
+        [Fact]
         public void AWatchedVideoGivesTheRolledCoins()
         {
             ToHome();
@@ -276,7 +276,7 @@ namespace Game.Tests
             Clean();
         }
 
-        [Fact] // J47
+        [Fact]
         public void MutedMusicAndSoundStayMutedOnTheNextStart()
         {
             ToHome();

@@ -10,13 +10,13 @@ using static Game.Tests.Play;
 
 namespace Game.Tests
 {
-    /// <summary>The jobs of the map screen, 3.Map (jobs.md §2 B, C, E): the map is reached as a player does
+    /// <summary>The jobs of the map screen, 3.Map: the map is reached as a player does
     /// (the story's OK on a fresh save, Home's play call on a later start) and used through its taps, keys
     /// and the public methods its buttons call; the tests assert what the game computed and saved.</summary>
     public class MapTests
     {
         // ---- one test a job ----
-        // J32 map navigation, J33 level panel and start, J31 interstitial, J34 auto-advance, J3 back key
+        // map navigation, level panel and start, interstitial, auto-advance, back key
 
         [Fact]
         public void TappingALevelWalksThereAndOpensItsPanel()
@@ -99,8 +99,8 @@ namespace Game.Tests
             Clean();
         }
 
-        // J18 equip (equip screen, weapon screen), J19 buy guns, J20 damage, J21 ammo (level panel,
-        // weapon slot), J22 items (shop, equip screen), J23 spells, J24 stickman
+        // equip (equip screen, weapon screen), buy guns, damage, ammo (level panel, weapon slot), items
+        // (shop, equip screen), spells, stickman
 
         [Fact]
         public void EquipScreenUnequipsAndEquipsAGun()
@@ -260,7 +260,7 @@ namespace Game.Tests
             Clean();
         }
 
-        // J11 achievements, J13 daily reward, J14 star chests, J15 rate prompt, J16 weapon offer
+        // achievements, daily reward, star chests, rate prompt, weapon offer
 
         [Fact]
         public void AnUnlockedAchievementPaysItsGoldOnce()
