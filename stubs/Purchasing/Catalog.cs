@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing), part 1: the product catalog - store names,
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the product catalog - store names,
 // per-store ids, the configuration builder and the products the store reports.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing), part 2: the store's interfaces. The game never
+// Stand-in for Unity IAP (UnityEngine.Purchasing): the store's interfaces. The game never
 // initialises Unity IAP (StoreManager.IsInitialized starts true), so no store controller is made
 // and no purchase goes through it.
 namespace UnityEngine.Purchasing
