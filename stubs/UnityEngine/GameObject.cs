@@ -18,12 +18,11 @@ namespace UnityEngine
         internal Scene scene;
         Transform transformField;
 
-        public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
+        public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (Type t in components) AddComponent(t);
         }
-        internal GameObject(string name, bool quiet)
+        public GameObject(string name)
         {
             this.name = name;
             scene = Engine.SceneForNewObjects;

@@ -57,18 +57,18 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Instantiate(original, null, false, default(Vector3), default(Quaternion), false);
+            return Instantiate(original, null, false, default(Vector3), default(Quaternion));
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Instantiate(original, null, true, position, rotation, false);
+            return Instantiate(original, null, true, position, rotation);
         }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
-            return Instantiate(original, parent, true, position, rotation, false);
+            return Instantiate(original, parent, true, position, rotation);
         }
 
-        static T Instantiate<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation, bool unused) where T : Object
+        static T Instantiate<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -96,7 +96,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name, true);
+            var go = new GameObject(source.name);
             if (source.transform is RectTransform) go.UseRectTransform();
             go.activeSelfField = source.activeSelf;
             go.tag = source.tag;
