@@ -42,7 +42,7 @@ namespace Host
             GameObject giftPacks = GiftPacks(ui);
             GameObject tutorial = Child(ui, "UITutorial", typeof(RectTransform), typeof(UITutorialHandle));
             tutorial.SetActive(false);
-            PopUp(ui);
+            OkPopUp(ui);
 
             // The home screen's own buttons (btnPlay is UIHomeHandle's): each opens its panel.
             home.btnOnlineReward = Btn(ui, "btnOnlineReward", () => home.onlineReward.ShowOnlineReward());
@@ -238,7 +238,7 @@ namespace Host
 
         /// <summary>The OK popup (Home's and the map's): its panel is its own object (Awake hides the object,
         /// OnShow shows the panel), with the Animator whose hide clip calls UIAnimator.</summary>
-        internal static void PopUp(GameObject ui)
+        internal static void OkPopUp(GameObject ui)
         {
             GameObject go = Child(ui, "UIMapPopUp", typeof(RectTransform), typeof(UIMapPopUpHandle), typeof(Animator), typeof(UIAnimator));
             var popup = go.GetComponent<UIMapPopUpHandle>();

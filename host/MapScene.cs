@@ -74,7 +74,7 @@ namespace Host
             UIAchievementHandle achievements = Achievements(ui);
             HomeScene.Store(ui);
             Child(ui, "UIBuyGold", typeof(UIBuyGoldController));
-            HomeScene.PopUp(ui);
+            HomeScene.OkPopUp(ui);
             Child(ui, "PlayerPreview", typeof(PlayerUIAnimation));
 
             // The map's buttons that the editor wires to the panels with no opener of their own.
