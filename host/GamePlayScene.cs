@@ -137,20 +137,17 @@ namespace Host
             ((RectTransform)stick.bgImg.transform).sizeDelta = new Vector2(200, 200);
             stick.joinstickImg = Child(joy, "joinstickImg", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
             ui.joyStick = stick;
-            GameObject area = Child(hud, "joyStickArea", typeof(RectTransform), typeof(EventTrigger), typeof(TouchJoyStickAreaController));
-            ui.joyStickArea = area.GetComponent<TouchJoyStickAreaController>();
+            ui.joyStickArea = Child(hud, "joyStickArea", typeof(RectTransform), typeof(EventTrigger), typeof(TouchJoyStickAreaController)).GetComponent<TouchJoyStickAreaController>();
 
-            GameObject wave = Child(hud, "uiWaveTwo", typeof(RectTransform), typeof(SkeletonGraphic), typeof(UIWaveTwoHandle));
-            ui.uiWaveTwo = wave.GetComponent<UIWaveTwoHandle>();
-            GameObject kills = Child(hud, "uiMultipleKill", typeof(RectTransform), typeof(SkeletonGraphic), typeof(UIMultipleKillHandle));
-            ui.uiMultipleKill = kills.GetComponent<UIMultipleKillHandle>();
+            ui.uiWaveTwo = Child(hud, "uiWaveTwo", typeof(RectTransform), typeof(SkeletonGraphic), typeof(UIWaveTwoHandle)).GetComponent<UIWaveTwoHandle>();
+            ui.uiMultipleKill = Child(hud, "uiMultipleKill", typeof(RectTransform), typeof(SkeletonGraphic), typeof(UIMultipleKillHandle)).GetComponent<UIMultipleKillHandle>();
 
             ui.popupHandle = Popup(hud);
             GameObject over = Child(hud, "uiGameOver", typeof(RectTransform), typeof(UIGameOverHandle));
             ui.uiGameOver = over.GetComponent<UIGameOverHandle>();
             GameObject equip = Child(over, "_equipPanel", typeof(RectTransform), typeof(UIEquipPanel));
             equip.SetActive(false);
-            over.GetComponent<UIGameOverHandle>()._equipPanel = equip.GetComponent<UIEquipPanel>();
+            ui.uiGameOver._equipPanel = equip.GetComponent<UIEquipPanel>();
             over.SetActive(false);
         }
 

@@ -51,7 +51,7 @@ namespace UnityEngine.EventSystems
             Vector3 p = go.transform.position;
             if (go.transform is RectTransform) return p;
             Camera cam = Camera.main;
-            return cam != null ? (Vector2)cam.WorldToScreenPoint(p) : (Vector2)p;
+            return cam != null ? cam.WorldToScreenPoint(p) : p;
         }
 
         static PointerEventData NewData(GameObject go)
