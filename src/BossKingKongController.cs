@@ -419,13 +419,13 @@ public class BossKingKongController : BossHandle
         // Horizontal movement stops inside deltaX. It keeps drifting only while the height gap
         // exceeds deltaY and the find timer is below timeBeginFind.
         if (Mathf.Abs(transform.position.x - targetPosition.x) > modelMonster.deltaX)
-            transform.Translate(Vector3.right * (speedMove * Time.deltaTime * (float)RageEmpower));
+            transform.Translate(Vector3.right * (speedMove * Time.deltaTime * RageEmpower));
         else
         {
             if (Mathf.Abs(transform.position.y - targetPosition.y) > modelMonster.deltaY)
             {
                 if (timeCountFind < modelMonster.timeBeginFind)
-                    transform.Translate(Vector3.right * (speedMove * Time.deltaTime * (float)RageEmpower));
+                    transform.Translate(Vector3.right * (speedMove * Time.deltaTime * RageEmpower));
             }
         }
         onCheckMonsterPositon();
@@ -434,13 +434,13 @@ public class BossKingKongController : BossHandle
     protected override void onMoveLeft()
     {
         if (Mathf.Abs(transform.position.x - targetPosition.x) > modelMonster.deltaX)
-            transform.Translate(Vector3.left * (speedMove * Time.deltaTime * (float)RageEmpower));
+            transform.Translate(Vector3.left * (speedMove * Time.deltaTime * RageEmpower));
         else
         {
             if (Mathf.Abs(transform.position.y - targetPosition.y) > modelMonster.deltaY)
             {
                 if (timeCountFind < modelMonster.timeBeginFind)
-                    transform.Translate(Vector3.left * (speedMove * Time.deltaTime * (float)RageEmpower));
+                    transform.Translate(Vector3.left * (speedMove * Time.deltaTime * RageEmpower));
             }
         }
         onCheckMonsterPositon();

@@ -289,7 +289,7 @@ public class EffectManager : MonoBehaviour
 
     UIVacxinItemHandle onCreateVacxinItemReward(Vector3 startPos, bool isActive = true) {
         // Parenting to this transform lets onDestroyObjects reach the item by iterating children.
-        GameObject itemGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabVacxinItem,Vector3.zero, Quaternion.identity, this.transform);
+        GameObject itemGo = Instantiate(GamePlayResources.Instance.prefabVacxinItem,Vector3.zero, Quaternion.identity, this.transform);
         itemGo.name = "vacxin_item";
 
         UIVacxinItemHandle item = itemGo.GetComponent<UIVacxinItemHandle>();
@@ -302,7 +302,7 @@ public class EffectManager : MonoBehaviour
 
     UIGoldItemHandle onCreateGoldItemReward(Vector3 startPos,bool isActive = true)
     {
-        GameObject itemGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabItemGold, Vector3.zero, Quaternion.identity, this.transform);
+        GameObject itemGo = Instantiate(GamePlayResources.Instance.prefabItemGold, Vector3.zero, Quaternion.identity, this.transform);
         itemGo.name = "gold_item";
 
         UIGoldItemHandle item = itemGo.GetComponent<UIGoldItemHandle>();
@@ -314,7 +314,7 @@ public class EffectManager : MonoBehaviour
 
     BulletCartoucheEffect onCreateEffectCartouche(Vector3 startPos,bool isActive = true)
     {
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabEffectCartouche, Vector3.zero, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabEffectCartouche, Vector3.zero, Quaternion.identity, this.transform);
         effectGo.name = "effect_cartouche";
 
         BulletCartoucheEffect effect = effectGo.GetComponent<BulletCartoucheEffect>();
@@ -328,7 +328,7 @@ public class EffectManager : MonoBehaviour
     GameObject onCreateEffectExplosion(Vector3 startPos)
     {
         // This object is not added to any list.
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabEffectExplosion, startPos, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabEffectExplosion, startPos, Quaternion.identity, this.transform);
         effectGo.name = "effect_explosiond";
 
         return effectGo;
@@ -336,7 +336,7 @@ public class EffectManager : MonoBehaviour
 
     BulletEffectHandle onCreateBulletEffectExplosion(bool isActive = true)
     {
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabBulletEffectExplosion, Vector3.zero, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabBulletEffectExplosion, Vector3.zero, Quaternion.identity, this.transform);
         effectGo.name = "bullet_effect_explosiond";
 
         BulletEffectHandle effect = effectGo.GetComponent<BulletEffectHandle>();
@@ -348,7 +348,7 @@ public class EffectManager : MonoBehaviour
     }
 
     MonsterDeadEffect onCreateEffectDead(bool isActive = true) {
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabEffectDead, Vector3.zero, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabEffectDead, Vector3.zero, Quaternion.identity, this.transform);
         effectGo.name = "effect_dead";
 
         MonsterDeadEffect effect = effectGo.GetComponent<MonsterDeadEffect>();
@@ -362,7 +362,7 @@ public class EffectManager : MonoBehaviour
     MonsterSalivaEffect onCreateEffectSaliva(Vector3 startPos, bool isActive = true){
 
         // Saliva is the only pooled type instantiated at startPos rather than at the origin.
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabEffectSaliva, startPos, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabEffectSaliva, startPos, Quaternion.identity, this.transform);
         effectGo.name = "bullet_saliva";
 
         MonsterSalivaEffect effect = effectGo.GetComponent<MonsterSalivaEffect>();
@@ -374,7 +374,7 @@ public class EffectManager : MonoBehaviour
     }
 
     MonsterBloodEffect onCreateEffectBlood(bool isActive = true) {
-        GameObject effectGo = (GameObject)Instantiate(GamePlayResources.Instance.prefabEffectBlood, Vector3.zero, Quaternion.identity, this.transform);
+        GameObject effectGo = Instantiate(GamePlayResources.Instance.prefabEffectBlood, Vector3.zero, Quaternion.identity, this.transform);
         effectGo.name = "effect_blood";
 
         MonsterBloodEffect effect = effectGo.GetComponent<MonsterBloodEffect>();

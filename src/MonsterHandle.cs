@@ -378,7 +378,7 @@ public class MonsterHandle : MonoBehaviour{
         if (isGenerate) { 
             MonsterHandle[] monsters = FindObjectsOfType<MonsterHandle>();
             for(int i = 0; i < monsters.Length;i++) {
-                if(monsters[i] != (MonsterHandle)this
+                if(monsters[i] != this
                     && monsters[i].monsterState != MONSTER_STATE.APPEAR_LEFT
                     && monsters[i].monsterState != MONSTER_STATE.APPEAR_RIGHT
                     && monsters[i].monsterState != MONSTER_STATE.DEAD

@@ -142,13 +142,13 @@ public class UIShopOtherPanel : MonoBehaviour
         {
             // Price grows by half the base per unit held, using integer division: gold 100,
             // quantity 3 gives 100 + 50*3 = 250; an odd base such as 101 still adds 50 per unit.
-            gold = model.gold.get() + (int)(model.gold.get() / 2 * model.quantity.get());
+            gold = model.gold.get() + model.gold.get() / 2 * model.quantity.get();
         }
         else
         {
             // When state is -1 one unit is left out of the count, so gold 100 and quantity 3 gives
             // 100 + 50*2 = 200.
-            gold = model.gold.get() + (int)(model.gold.get() / 2 * (model.quantity.get() - 1));
+            gold = model.gold.get() + model.gold.get() / 2 * (model.quantity.get() - 1);
         }
         
         if (GameManager.Instance.gold < gold)
@@ -325,11 +325,11 @@ public class UIShopOtherPanel : MonoBehaviour
                 int gold;
                 if (model.state != -1)
                 {
-                    gold = model.gold.get() + (int)(model.gold.get() / 2 * model.quantity.get());
+                    gold = model.gold.get() + model.gold.get() / 2 * model.quantity.get();
                 }
                 else
                 {
-                    gold = model.gold.get() + (int)(model.gold.get() / 2 * (model.quantity.get() - 1));
+                    gold = model.gold.get() + model.gold.get() / 2 * (model.quantity.get() - 1);
                 }
 
                 // The popup quotes the full price, not the shortfall as the diamond path does.
@@ -378,11 +378,11 @@ public class UIShopOtherPanel : MonoBehaviour
             int gold;
             if (model.state != -1)
             {
-                gold = model.gold.get() + (int)(model.gold.get() / 2 * model.quantity.get());
+                gold = model.gold.get() + model.gold.get() / 2 * model.quantity.get();
             }
             else
             {
-                gold = model.gold.get() + (int)(model.gold.get() / 2 * (model.quantity.get() - 1));
+                gold = model.gold.get() + model.gold.get() / 2 * (model.quantity.get() - 1);
             }
 
             int costMoney = gold;

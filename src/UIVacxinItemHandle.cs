@@ -65,7 +65,7 @@ public class UIVacxinItemHandle : MonoBehaviour
         RaycastHit2D hitCast = Physics2D.BoxCast(this.transform.TransformPoint(originCast), sizeBoxCast, 0f, sizeBoxCast, 0f, layerCast);
         if (hitCast.collider != null)
         {
-            PlayerController.Instance.OnGetBloodItem((int)blood);
+            PlayerController.Instance.OnGetBloodItem(blood);
             // isCollect guards against a second heal in the same frame, before the object
             // deactivates.
             isCollect = true;
