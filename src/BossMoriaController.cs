@@ -142,7 +142,7 @@ public class BossMoriaController : BossHandle
         {
             if (BossMoriaController.animationCompleteMap == null)
             {
-                Dictionary<string, int> strs = new Dictionary<string, int>(10)
+                BossMoriaController.animationCompleteMap = new Dictionary<string, int>(10)
                 {
                     { "atk", 0 },
                     { "hit", 1 },
@@ -155,12 +155,11 @@ public class BossMoriaController : BossHandle
                     { "quit", 8 },
                     { "quit1", 9 }
                 };
-                BossMoriaController.animationCompleteMap = strs;
             }
-            int num;
-            if (BossMoriaController.animationCompleteMap.TryGetValue(name, out num))
+            int animationIndex;
+            if (BossMoriaController.animationCompleteMap.TryGetValue(name, out animationIndex))
             {
-                switch (num)
+                switch (animationIndex)
                 {
                     // The collider was disabled when the attack started and comes back after the
                     // swing.
@@ -363,8 +362,8 @@ public class BossMoriaController : BossHandle
         this.timeCountFind = 0f;
         if (this.targetTransform.tag == "Player")
         {
-            float single = Vector3.Distance(this.targetTransform.position, base.transform.position);
-            if (single < this.modelMonster.distance && Mathf.Abs(base.transform.position.y - this.targetPosition.y) <= this.modelMonster.deltaY / 2f)
+            float distance = Vector3.Distance(this.targetTransform.position, base.transform.position);
+            if (distance < this.modelMonster.distance && Mathf.Abs(base.transform.position.y - this.targetPosition.y) <= this.modelMonster.deltaY / 2f)
             {
                 PlayerController.Instance.OnHit(50f * this.RageEmpower);
                 return;

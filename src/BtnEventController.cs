@@ -45,14 +45,12 @@ public class BtnEventController : MonoBehaviour
             {
                 this.stTemp = string.Concat(this.stTemp, "0");
             }
-            object[] hour = new object[] { this.stTemp, dateTime.Hour.ToString(), ":" };
-            this.stTemp = string.Concat(hour);
+            this.stTemp = string.Concat(this.stTemp, dateTime.Hour.ToString(), ":");
             if (dateTime.Minute < 10)
             {
                 this.stTemp = string.Concat(this.stTemp, "0");
             }
-            object[] minute = new object[] { this.stTemp, dateTime.Minute.ToString(), ":" };
-            this.stTemp = string.Concat(minute);
+            this.stTemp = string.Concat(this.stTemp, dateTime.Minute.ToString(), ":");
             if (dateTime.Second < 10)
             {
                 this.stTemp = string.Concat(this.stTemp, "0");

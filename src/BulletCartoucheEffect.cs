@@ -21,8 +21,7 @@ public class BulletCartoucheEffect : MonoBehaviour
     public BulletCartoucheEffect()
     {
         // Default set, which the inspector may replace; OnPlay needs at least one entry.
-        string[] strArrays = new string[] { "rot_1", "rot_2", "rot_3", "land" };
-        this.animationName = strArrays;
+        this.animationName = new string[] { "rot_1", "rot_2", "rot_3", "land" };
     }
 
     private void Awake()
@@ -41,7 +40,7 @@ public class BulletCartoucheEffect : MonoBehaviour
 
     private void onHandleEvent(TrackEntry trackEntry, global::Spine.Event evt)
     {
-        if (evt.Data.Name == "onsound")
+        if (evt.Data.Name == SpineEventOnSound)
         {
             SoundManager.Instance.OnPlaySFX("cartouche_drop", 1f);
         }
@@ -50,8 +49,8 @@ public class BulletCartoucheEffect : MonoBehaviour
     public void OnPlay(bool isRight)
     {
         // The integer Random.Range excludes its upper bound, so the index is always valid.
-        int num = UnityEngine.Random.Range(0, this.animationName.Length);
-        this.skeletonAnimation.state.SetAnimation(0, this.animationName[num], false);
+        int index = UnityEngine.Random.Range(0, this.animationName.Length);
+        this.skeletonAnimation.state.SetAnimation(0, this.animationName[index], false);
         this.skeletonAnimation.skeleton.FlipX = isRight;
     }
 

@@ -2300,17 +2300,17 @@ public class GameManager : MonoBehaviour {
             if (PlayerPrefs.HasKey("GameStarReward"))
             {
                 var data = PlayerPrefs.GetString("GameStarReward");
-                bool[] deserializedProduct = JsonConvert.DeserializeObject<bool[]>(data);
+                bool[] claimedFlags = JsonConvert.DeserializeObject<bool[]>(data);
 
-                if (deserializedProduct.Length < _gameStarReward.GameReward.Count * 3)
+                if (claimedFlags.Length < _gameStarReward.GameReward.Count * 3)
                 {
                     bool[] newdata = new bool[_gameStarReward.GameReward.Count * 3];
 
                     for (int i = 0; i < newdata.Length; i++)
                     {
-                        if (i < deserializedProduct.Length)
+                        if (i < claimedFlags.Length)
                         {
-                            newdata[i] = deserializedProduct[i];
+                            newdata[i] = claimedFlags[i];
                         }
                         else
                         {
@@ -2332,9 +2332,9 @@ public class GameManager : MonoBehaviour {
                 {
                     for (int j = 0; j < _gameStarReward.GameReward.Count; j++)
                     {
-                        _gameStarReward.GameReward[j].Reward1.isClaimed = deserializedProduct[(j * 3) + 0];
-                        _gameStarReward.GameReward[j].Reward2.isClaimed = deserializedProduct[(j * 3) + 1];
-                        _gameStarReward.GameReward[j].Reward3.isClaimed = deserializedProduct[(j * 3) + 2];
+                        _gameStarReward.GameReward[j].Reward1.isClaimed = claimedFlags[(j * 3) + 0];
+                        _gameStarReward.GameReward[j].Reward2.isClaimed = claimedFlags[(j * 3) + 1];
+                        _gameStarReward.GameReward[j].Reward3.isClaimed = claimedFlags[(j * 3) + 2];
                     }
                 }
             }

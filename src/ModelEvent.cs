@@ -43,16 +43,16 @@ public class ModelEvent
 
         this.isShowEvent = true;
 
-        int tmpi = (int) this.playerArm;
-        tmpi ++;
-        if(tmpi >11){
+        int armIndex = (int) this.playerArm;
+        armIndex ++;
+        if(armIndex >11){
             this.playerArm = GameSupport.PLAYER_ARMS.NUCLEAR_GUN;
 
             this.isOverEvent = true;
 
             this.isShowEvent = false;
         }else {
-            this.playerArm = (GameSupport.PLAYER_ARMS)tmpi;
+            this.playerArm = (GameSupport.PLAYER_ARMS)armIndex;
         }
         this.dateTime = DateTime.Now.ToBinary();
     }

@@ -119,9 +119,9 @@ public class MonsterBatController: MonsterHandle
 			this.onEnableCollider ();
 			break;
 		case "hit":
-			Vector3 posPlayer = this.transform.position;
+			Vector3 posMonster = this.transform.position;
 			// Resume walking toward the target: a bat to the right of the target walks left.
-			if (posPlayer.x > this.targetTransform.position.x)
+			if (posMonster.x > this.targetTransform.position.x)
 			{
 				this.onSetMonsterAnimation (GameSupport.MONSTER_STATE.WALK_LEFT, true);
 			} 
@@ -138,8 +138,8 @@ public class MonsterBatController: MonsterHandle
 			break;
 		case "hit_thunder":
 			{
-				Vector3 posPlayer1 = this.transform.position;
-				if (posPlayer1.x > this.targetTransform.position.x)
+				Vector3 posMonster1 = this.transform.position;
+				if (posMonster1.x > this.targetTransform.position.x)
 				{
 					this.onSetMonsterAnimation (GameSupport.MONSTER_STATE.WALK_LEFT, true);
 				} 

@@ -50,17 +50,17 @@ public class MonsterEffectBurning : MonoBehaviour
 	private void onSettingParticle ()
 	{
 		// Lửa
-		ParticleSystem.MainModule main = particleFire.main;
+		ParticleSystem.MainModule fireMain = particleFire.main;
 		// Particles never start on activation and loop until OnStop.
-		main.playOnAwake = false;
-		main.loop = true;
+		fireMain.playOnAwake = false;
+		fireMain.loop = true;
 		// Khói
-		ParticleSystem.MainModule main2 = particleSmoke.main;
-		main2.playOnAwake = false;
-		main2.loop = true;
+		ParticleSystem.MainModule smokeMain = particleSmoke.main;
+		smokeMain.playOnAwake = false;
+		smokeMain.loop = true;
 		//Tia lửa
-		ParticleSystem.MainModule main3 = particleSpackle.main;
-		main3.playOnAwake = false;
-		main3.loop = true;
+		ParticleSystem.MainModule spackleMain = particleSpackle.main;
+		spackleMain.playOnAwake = false;
+		spackleMain.loop = true;
 	}
 }

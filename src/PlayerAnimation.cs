@@ -993,18 +993,18 @@ public class PlayerAnimation : MonoBehaviour
                     case GameSupport.PLAYER_ARMS.FIRE_GUN:
                         if (GamePlayUIHandle.Instance.OnGetNumberBullet(GameSupport.PLAYER_ARMS.FIRE_GUN) > 0)
                         {
-                            Vector3 position2;
+                            Vector3 fireGunPosition;
 
                             if (skeletonBody.FlipX)
                             {
-                                position2 = transform.TransformPoint(localFireGunLeft);
+                                fireGunPosition = transform.TransformPoint(localFireGunLeft);
                             }
                             else
                             {
-                                position2 = transform.TransformPoint(localFireGunRight);
+                                fireGunPosition = transform.TransformPoint(localFireGunRight);
                             }
 
-                            PlayerController.Instance.OnBurningMonster(position2);
+                            PlayerController.Instance.OnBurningMonster(fireGunPosition);
                         }
                         else
                         {
