@@ -421,7 +421,7 @@ public static class DataManager
             return;
         }
 
-        int flag = ((int)map - 1) * 3 + index;
+        int flagIndex = ((int)map - 1) * 3 + index;
         bool[] flags = null;
         if (PlayerPrefs.HasKey(PREF_STAR_REWARD))
         {
@@ -438,12 +438,12 @@ public static class DataManager
         {
             flags = new bool[0];
         }
-        if (flags.Length <= flag)
+        if (flags.Length <= flagIndex)
         {
-            Array.Resize(ref flags, Math.Max(flag + 1, MAP_COUNT * 3));
+            Array.Resize(ref flags, Math.Max(flagIndex + 1, MAP_COUNT * 3));
         }
 
-        flags[flag] = claimed;
+        flags[flagIndex] = claimed;
         PlayerPrefs.SetString(PREF_STAR_REWARD, JsonConvert.SerializeObject(flags));
         PlayerPrefs.Save();
 
@@ -782,10 +782,10 @@ public static class DataManager
 
     /// <summary>
     /// A new monster named by its id (kill counts, drops and the target colour compare the
-    /// name). flag is true for side monsters: boss waves, and those that are not the level's
-    /// target; they have 70% hp and no hat.
+    /// name). isSideMonster is true for side monsters: boss waves, and those that are not the
+    /// level's target; they have 70% hp and no hat.
     /// </summary>
-    public static ModelMonster OnGetModelMonster(string monsterId, bool flag)
+    public static ModelMonster OnGetModelMonster(string monsterId, bool isSideMonster)
     {
         ModelMonster model = new ModelMonster();
         model.type = OnConvertMonsterTypeFromName(monsterId);
@@ -896,14 +896,14 @@ public static class DataManager
         }
 
         float hp = UnityEngine.Random.Range(hpMin, hpMax) * (1 + 0.6f * (tier - 1));
-        if (flag)
+        if (isSideMonster)
         {
             hp *= 0.7f;
         }
         model.hp.set(Mathf.RoundToInt(hp));
         model.speed.add(0.1f * (tier - 1));
 
-        if (canWearHat && !flag && tier >= 3)
+        if (canWearHat && !isSideMonster && tier >= 3)
         {
             model.hat = tier == 3 ? MONSTER_HAT.BLUE : MONSTER_HAT.BROWN;
             model.hpHat = Mathf.RoundToInt(model.hp.get() * (tier == 3 ? 0.5f : 0.8f));
