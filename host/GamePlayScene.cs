@@ -163,24 +163,9 @@ namespace Host
             // The pause panel holds its buttons, so they show only while it does.
             GameObject pause = Child(root, "objGamePause", typeof(RectTransform));
             popup.objGamePause = pause;
-            Func<string, EventTrigger> button = n => Child(pause, n, typeof(RectTransform), typeof(EventTrigger)).GetComponent<EventTrigger>();
-            Func<string, Image> image = n => Child(pause, n, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-            popup.btnExit = button("btnExit");
-            popup.btnResum = button("btnResum");
-            popup.btnReplay = button("btnReplay");
-            popup.btnSound = button("btnSound");
-            popup.imgButtonSound = image("imgButtonSound");
-            popup.imgIconSound = image("imgIconSound");
-            popup.btnMusic = button("btnMusic");
-            popup.imgButtonMusic = image("imgButtonMusic");
-            popup.imgIconMusic = image("imgIconMusic");
-            popup.btnSelectControllType1 = button("btnSelectControllType1");
-            popup.btnSelectControllType2 = button("btnSelectControllType2");
-            popup.btnSelectControll = button("btnSelectControll");
-            popup.btnSelect = Child(pause, "btnSelect", typeof(RectTransform));
-            popup.imgSelectControllType1 = image("imgSelectControllType1");
-            popup.imgSelectControllType2 = image("imgSelectControllType2");
-            popup.dailyMission = Child(pause, "dailyMission", typeof(RectTransform), typeof(UIDailyMissionPause)).GetComponent<UIDailyMissionPause>();
+            Put(popup, pause, "btnExit", "btnResum", "btnReplay", "btnSound", "imgButtonSound", "imgIconSound", "btnMusic",
+                "imgButtonMusic", "imgIconMusic", "btnSelectControllType1", "btnSelectControllType2", "btnSelectControll", "btnSelect",
+                "imgSelectControllType1", "imgSelectControllType2", "dailyMission");
             return popup;
         }
 
