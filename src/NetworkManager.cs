@@ -111,7 +111,6 @@ public class NetworkManager : MonoBehaviour
         {
             //call back time out
             request.TimeOut();
-            currentAPIServerRequest = null;
         }
         else
         {
@@ -120,9 +119,9 @@ public class NetworkManager : MonoBehaviour
                 //call back response
                 request.HandleResponse(www);
             }
-
-            currentAPIServerRequest = null;
         }
+
+        currentAPIServerRequest = null;
 
         if (queueRequest.Count > 0)
         {
