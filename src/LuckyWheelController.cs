@@ -328,10 +328,11 @@ public class LuckyWheelController : MonoBehaviour {
     }
 
     /// <summary>
-    /// This is the video-reward path. It repeats the free-spin steps without checking islockBtn and
-    /// without setting it, so the buttons stay usable during this spin.
+    /// This is the video-reward path. It repeats the free-spin steps without checking islockBtn,
+    /// and locks the buttons for this spin as the other spins do.
     /// </summary>
     public void OnCallBackSpinAfterWatchVide() {
+        islockBtn = true;
         selectedItem = GameManager.Instance.modelLuckyWheel.getRandomFreeWheel();
         GameManager.Instance.modelLuckyWheel.CurrentFreeSpin--;
         GameManager.Instance.modelLuckyWheel.DateTime = System.DateTime.Now.ToBinary();

@@ -467,9 +467,11 @@ namespace Game.Tests
 
             Do("tap btnCloseNoNetworkAds");
             Wealth before = Wealth.Now();
-            Do("call AdsManager.ShowVideosAds 5");
+            Do("call AdsManager.ShowVideosAds 5", "tap btnNormalDeactive");   // a tab tapped mid-spin is ignored
             Until(() => wheel.ResultPrize.activeSelf, 12);
             AssertGranted(wheel.prizeItem.mil, before);
+            Assert.Equal(GameManager.Instance.modelLuckyWheel.ItemShowingFreeWheel.Select(i => i.type),
+                wheel.itemLuckyWheelController.Select(i => i.mil.type));
             Assert.Equal(3, GameManager.Instance.modelLuckyWheel.CurrentFreeSpin);
             Clean();
         }
