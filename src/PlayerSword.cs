@@ -135,9 +135,9 @@ public class PlayerSword : MonoBehaviour
 									EffectManager.Instance.OnExplosion(GameSupport.BULLET_TYPE.BOW, monster.transform.position, PlayerController.Instance.OnGetSortingLayerBody());
 								}
 							}
-							// The first live monster ends the cast, so one sweep step hits at most
-							// one monster.
-							return;
+							// The first live monster ends the cast and the swing, so a swing hits at
+							// most one monster.
+							break;
 						}
 						BossHandle boss = hit[i].transform.GetComponent<BossHandle>();
 						if(boss!=null && boss.modelMonster.hp.get()>0)

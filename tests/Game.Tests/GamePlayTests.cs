@@ -283,6 +283,10 @@ namespace Game.Tests
             Hunt(() => hatted.modelMonster.hpHat < hat, 20, () => hatted.transform);
             Assert.Equal(hat - 300, hatted.modelMonster.hpHat);   // the hat takes the whole blow of the sword
             Assert.Equal(hp, (int)hatted.modelMonster.hp.get());
+            float left = hatted.modelMonster.hpHat;              // the next blow ends its swing at once
+            Play.Do(hatted.transform.position.x < Player.transform.position.x ? "tap btnAttackLeft" : "tap btnAttackRight");
+            for (int frame = 0; frame < 60 && hatted.modelMonster.hpHat == left; frame++) Engine.Step();
+            Assert.False(Player.transform.Find("PlayerSword").gameObject.activeSelf);
 
             int gold = int.Parse(Text("txtGold"));
             Hunt(() => hatted.modelMonster.hp.get() <= 0, 20, () => hatted.transform);
